@@ -556,7 +556,6 @@ public class GenFuncs
             (from, to, email_subject, email_body);
 
             message.IsBodyHtml = true;
-            smtpClient.Host = "203.0.113.10";
             smtpClient.Credentials = new System.Net.NetworkCredential("info@webstudio.example", "SMTP_PASSWORD_PLACEHOLDER");
             smtpClient.Send(message);
 

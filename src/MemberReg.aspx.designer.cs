@@ -18,7 +18,7 @@ namespace VELDEVIA
 
         protected global::System.Web.UI.HtmlControls.HtmlInputText txtCellPhone;
 
-        protected global::System.Web.UI.HtmlControls.HtmlInputGenericControl txtEmail;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText txtEmail;
 
         protected global::System.Web.UI.HtmlControls.HtmlInputPassword txtPassword;
 

@@ -2,7 +2,7 @@ namespace VELDEVIA
 {
     public partial class login
     {
-        protected global::System.Web.UI.HtmlControls.HtmlInputGenericControl Email;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText Email;
 
         protected global::System.Web.UI.HtmlControls.HtmlInputPassword Password;
 

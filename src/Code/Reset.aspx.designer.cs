@@ -3,7 +3,7 @@ namespace VELDEVIA
     public partial class Reset
     {
         protected global::System.Web.UI.HtmlControls.HtmlGenericControl dvReq;
-        protected global::System.Web.UI.HtmlControls.HtmlInputGenericControl Email;
+        protected global::System.Web.UI.HtmlControls.HtmlInputText Email;
         protected global::System.Web.UI.WebControls.Button btnSubmit;
         protected global::System.Web.UI.WebControls.Label lblMesasge;
         protected global::System.Web.UI.HtmlControls.HtmlGenericControl dvReset;

@@ -1,0 +1,1 @@
+<%@ Application Inherits="VELDEVIA.Global" Language="C#" %>
