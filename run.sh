@@ -20,7 +20,7 @@ start() {
     stop
     dotnet build src/VELDEVIA.csproj -v q -nologo
     dotnet build stubs/TdsServer/TdsServer.csproj -c Release -v q -nologo
-    mkdir -p "$run/mail" "$run/tmp"
+    mkdir -p "$run/tmp"
     new=
     if [ ! -d "$run/db" ]; then
         mariadb-install-db --user=root --datadir="$run/db" --auth-root-authentication-method=normal > "$run/db-install.log"

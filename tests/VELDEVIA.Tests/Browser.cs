@@ -1,3 +1,4 @@
+global using Xunit;
 using System.Net;
 using System.Text.RegularExpressions;
 
@@ -125,8 +126,6 @@ public class Browser
             var mail = Directory.Exists(dir) ? Directory.GetFiles(dir).Select(File.ReadAllText)
                 .Where(m => m.Contains(to)).LastOrDefault() : null;
             if (mail == null) continue;
-            mail = Regex.Replace(mail, "=\r?\n", "");
-            mail = Regex.Replace(mail, "=([0-9A-F]{2})", h => ((char)Convert.ToByte(h.Groups[1].Value, 16)).ToString());
             return Regex.Match(mail, "href=\"http://[^/]*/([^\"]*)\"").Groups[1].Value;
         }
         throw new Exception("no mail to " + to);
