@@ -10,8 +10,11 @@ top=$PWD run=$PWD/.run port=${PORT:-8080}
 export VELDEVIA_URL=http://127.0.0.1:$port/ VELDEVIA_MAIL=$run/mail
 
 stop() {
-    for f in "$run"/*.pid; do [ -f "$f" ] && kill "$(cat "$f")" 2>/dev/null; rm -f "$f"; done
-    sleep 1
+    for f in "$run"/*.pid; do
+        [ -f "$f" ] || continue
+        pid=$(cat "$f"); rm -f "$f"
+        kill "$pid" 2> /dev/null && while kill -0 "$pid" 2> /dev/null; do sleep 0.2; done || true
+    done
 }
 
 wait_port() { for _ in $(seq 60); do (echo > /dev/tcp/127.0.0.1/$1) 2>/dev/null && return; sleep 1; done; echo "port $1 not up" >&2; exit 1; }
@@ -38,7 +41,7 @@ start() {
     echo $! > "$run/tds.pid"
     /usr/bin/python3 -m aiosmtpd -n -l 127.0.0.1:2525 -c aiosmtpd.handlers.Mailbox "$run/mail" > "$run/smtp.log" 2>&1 &
     echo $! > "$run/smtp.pid"
-    MONO_ENV_OPTIONS= fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9000 \
+    fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9000 \
         /logfile="$run/fastcgi.log" > "$run/mono.log" 2>&1 &
     echo $! > "$run/mono.pid"
     sed -e "s|@ROOT@|$top/src|; s|@RUN@|$run|g; s|@PORT@|$port|" conf/nginx.conf > "$run/nginx.conf"

@@ -45,7 +45,7 @@ namespace VELDEVIA
                     cDal.Pramz(new[] { Session["UserId"].ToString() }), false, "ClubName", "Id");
             }
 
-            if (ViewState["Id"] != null)
+            if (!IsPostBack && ViewState["Id"] != null)
             {
                 LoadLeagueInformation();
             }
