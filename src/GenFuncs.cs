@@ -672,7 +672,7 @@ public class GenFuncs
                 {
                     if (IsImageFile(sFileExtension))
                     {
-                        fUploader.SaveAs(sPath + "\\" + sFolder + "\\" + sFileName + sFileExtension);
+                        fUploader.SaveAs(System.IO.Path.Combine(sPath, sFolder, sFileName + sFileExtension));
                     }
                 }
                 else if (sFileTpye == "AUDIO")

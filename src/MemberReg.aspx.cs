@@ -313,7 +313,7 @@ namespace VELDEVIA
                 {
                     if (Session["UserId"] != null)
                     {
-                        sId = Session["UserId"].ToString();
+                        sId = (ViewState["Id"] ?? Session["UserId"]).ToString();
                     }
                     else
                     {

@@ -32,7 +32,7 @@ public class Browser
         var values = FormValues();
         foreach (var f in fields ?? new()) values[Name(f.Key)] = f.Value;
         var submit = Regex.Match(Html, "<input[^>]*type=\"(submit|image)\"[^>]*name=\"([^\"]*\\$" + Regex.Escape(button) + ")\"");
-        if (submit.Success) values[submit.Groups[2].Value] = "x";
+        if (submit.Success) values[submit.Groups[2].Value] = "1"; // an image button parses its value as the click's x
         else values["__EVENTTARGET"] = Name(button);
         var form = new MultipartFormDataContent();
         foreach (var v in values) form.Add(new StringContent(v.Value), v.Key);

@@ -108,7 +108,7 @@ namespace VELDEVIA
                     }
                 }
 
-                if (ViewState["Id"] != null)
+                if (ViewState["Id"] != null && !IsPostBack)
                 {
                     LoadClubInformation();
                 }

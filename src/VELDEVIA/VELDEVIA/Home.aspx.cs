@@ -32,7 +32,7 @@ namespace VELDEVIA
 
         protected void OnClick(object sender, EventArgs e)
         {
-            Response.Redirect("ClubMaint.aspx?From=" + GenFuncs.Encrypt("Read"));
+            Response.Redirect("ClubMaint.aspx?From=" + GenFuncs.Encrypt("Read") + "&Id=" + GenFuncs.Encrypt(ViewState["ClubId"] + ""));
         }
 
         private void LoadMyClubs()
@@ -45,6 +45,7 @@ namespace VELDEVIA
                     dalProcess.Pramz(Session["UserId"].ToString()));
                 if (dr.Read())
                 {
+                    ViewState["ClubId"] = dr["Id"].ToString();
                     SMyClubs = "<p><a href=\"ClubMaint.aspx?From=" + GenFuncs.Encrypt("Admin") + "&Id=" +
                                GenFuncs.Encrypt(dr["Id"].ToString()) + "\">" + _inum + ". " +
                                dr["ClubName"].ToString() + "</a></p>";
