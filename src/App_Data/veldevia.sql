@@ -237,14 +237,8 @@ BEGIN
   DECLARE vEmail VARCHAR(255) DEFAULT TRIM(IFNULL(pEmail, ''));
   DECLARE vClub INT DEFAULT vd_int(pClubId);
   DECLARE vTourn INT DEFAULT vd_int(pTournamentId);
-  DECLARE vOther INT DEFAULT NULL;
-  DECLARE vKeep TINYINT DEFAULT 0;
   DECLARE vGender CHAR(1) DEFAULT IF(UPPER(LEFT(TRIM(IFNULL(pGender, 'M')), 1)) = 'F', 'F', 'M');
   IF vId > 0 AND NOT EXISTS (SELECT 1 FROM golfers WHERE Id = vId) THEN SET vId = 0; END IF;
-  IF vEmail <> '' THEN SELECT MIN(Id) INTO vOther FROM golfers WHERE Email = vEmail; END IF;
-  IF vOther IS NOT NULL AND vOther <> vId THEN
-    SET vKeep = (vId = 0), vId = vOther;
-  END IF;
   IF vId = 0 THEN
     INSERT INTO golfers (FirstName, LastName, HCP, Gender, Email, Password, Contact, Private, Active, Propic, MemberTypeId, ExpDate,
       TwitterHandle, Instagram, YearsPlaying, FavouriteCourse, HomeCourse, GolfClub, DreamCourse, Excuse, Nemesis,
@@ -257,13 +251,10 @@ BEGIN
       IFNULL(pDestination, ''), IFNULL(pHouseHold, ''), IFNULL(pQuote, ''));
     SET vId = LAST_INSERT_ID();
   ELSE
-    IF vKeep THEN SET pGG = 0; END IF;
-    UPDATE golfers SET FirstName = IF(TRIM(IFNULL(pFirstName, '')) = '' AND vKeep, FirstName, TRIM(IFNULL(pFirstName, ''))),
-      LastName = IF(TRIM(IFNULL(pLastName, '')) = '' AND vKeep, LastName, TRIM(IFNULL(pLastName, ''))),
-      HCP = IF(vKeep, HCP, vd_dec(pHCP)), Gender = IF(vKeep, Gender, vGender), Email = IF(vEmail = '', Email, vEmail),
-      Password = IF(IFNULL(pPassword, '') = '', Password, pPassword),
-      Contact = IF(TRIM(IFNULL(pContact, '')) = '' AND vKeep, Contact, TRIM(IFNULL(pContact, ''))),
-      Private = IF(vKeep, Private, vd_bool(pPrivate)), Active = IF(TRIM(IFNULL(pActive, '')) = '', Active, vd_bool(pActive)),
+    UPDATE golfers SET FirstName = TRIM(IFNULL(pFirstName, '')), LastName = TRIM(IFNULL(pLastName, '')),
+      HCP = vd_dec(pHCP), Gender = vGender, Email = IF(vEmail = '', Email, vEmail),
+      Password = IF(IFNULL(pPassword, '') = '', Password, pPassword), Contact = TRIM(IFNULL(pContact, '')),
+      Private = vd_bool(pPrivate), Active = IF(TRIM(IFNULL(pActive, '')) = '', Active, vd_bool(pActive)),
       Propic = IF(IFNULL(pPropic, '') = '', Propic, pPropic),
       TwitterHandle = IF(pGG, IFNULL(pTwitter, ''), TwitterHandle), Instagram = IF(pGG, IFNULL(pInstagram, ''), Instagram),
       YearsPlaying = IF(pGG, IFNULL(pYears, ''), YearsPlaying), FavouriteCourse = IF(pGG, IFNULL(pFavCourse, ''), FavouriteCourse),
