@@ -87,6 +87,9 @@ public class Browser
     }
 
     public const string Password = "secret1";
+    // A 1x1 PNG to upload as a logo or photo.
+    public static readonly byte[] Png = Convert.FromBase64String(
+        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
 
     // A new club with its captain, made through ClubMaint.aspx?New=1&NewClub=1 as login.aspx's button opens
     // it; the browser is then logged in as the captain. Returns the captain's email.

@@ -5,9 +5,7 @@ namespace VELDEVIA.Tests;
 // Issue 3: clubs and golfers (Home, Admin, ClubMaint, MemberReg, ClubMembers).
 public class ClubTests
 {
-    static readonly byte[] Png = Convert.FromBase64String(
-        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
-    static Dictionary<string, (string, byte[])> Pic(string field) => new() { [field] = ("pic.png", Png) };
+    static Dictionary<string, (string, byte[])> Pic(string field) => new() { [field] = ("pic.png", Browser.Png) };
     const string EncryptedOne = "wCbPEj9N5%2BafNvDaYtUNhg%3D%3D"; // GenFuncs.Encrypt("1"): club 1, the "GG" club
 
     // MemberReg's fields for a golfer.

@@ -6,8 +6,6 @@ namespace VELDEVIA.Tests;
 public class LeagueTests
 {
     static string U() => Guid.NewGuid().ToString("N")[..8];
-    static readonly byte[] Png = Convert.FromBase64String(
-        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
 
     // A club, its captain (logged in on Cap) and a league with a logo made through LeagueMaint.aspx.
     class League { public Browser Cap = new(); public string CapEmail, Club = "Club " + U(), Name = "League " + U(), Id, ClubId; }
@@ -20,7 +18,7 @@ public class LeagueTests
         l.ClubId = Regex.Match(l.Cap.Html, "ClubMaint.aspx\\?From=[^&]*&(amp;)?Id=([^\"]*)").Groups[2].Value;
         await l.Cap.Get("LeagueMaint.aspx");
         await l.Cap.Post("btnSave", new() { ["txtName"] = l.Name, ["txtStartDate"] = "2024-01-01", ["txtEndDate"] = "2030-12-31",
-            ["txtMinRounds"] = "3", ["txtRoundFee"] = "50" }, new() { ["flLogo"] = ("logo.png", Png) });
+            ["txtMinRounds"] = "3", ["txtRoundFee"] = "50" }, new() { ["flLogo"] = ("logo.png", Browser.Png) });
         Assert.Contains("League saved successfully!", l.Cap.Html);
         await l.Cap.Get("Leagues.aspx");
         l.Id = Regex.Match(l.Cap.Html, Regex.Escape(l.Name) + ".*?Leaderboard.aspx\\?Id=([^&]*)&", RegexOptions.Singleline).Groups[1].Value;

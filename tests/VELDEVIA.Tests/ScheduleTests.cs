@@ -25,7 +25,7 @@ public class ScheduleTests
     static string[] Names(Browser b) => Regex.Matches(b.Html, "<td>(\\d+\\. [^<]*)</td>").Select(m => m.Groups[1].Value).ToArray();
 
     [Fact]
-    public async Task Captain_schedules_rounds_lists_edits_and_fills_a_round_list()
+    public async Task Captain_SchedulesListsEditsAndFillsARoundList()
     {
         var b = await Captain();
         Assert.Contains("League game scheduled successfully!", await Schedule(b, "Royal Links"));
@@ -56,7 +56,7 @@ public class ScheduleTests
     }
 
     [Fact]
-    public async Task Schedule_checks_course_fee_and_date()
+    public async Task Schedule_ChecksCourseFeeAndDate()
     {
         var b = await Captain();
         Assert.Contains("Please enter course name.", await Schedule(b, ""));

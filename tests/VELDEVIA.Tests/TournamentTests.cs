@@ -5,8 +5,6 @@ namespace VELDEVIA.Tests;
 public class TournamentTests
 {
     static string U() => Guid.NewGuid().ToString("N")[..8];
-    static readonly byte[] Png = Convert.FromBase64String(
-        "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
 
     // Saves Tournament.aspx as it stands (after an optional inter-club toggle) and returns the tournament's Id from Admin.aspx.
     static async Task<string> NewTournament(Browser b, string name, bool inter = false)
@@ -14,14 +12,14 @@ public class TournamentTests
         await b.Get("Tournament.aspx");
         if (inter) Assert.Contains("value=\"Inter Club Tournament\"", await b.Post("ctl00$ContentPlaceHolder1$lnkinter"));
         await b.Post("btnSave", new() { ["txtName"] = name, ["txtStartDate"] = "2030-03-01", ["txtEndDate"] = "2030-03-03",
-            ["txtEntryFee"] = "200", ["PriceMoney"] = "5000" }, new() { ["flLogo"] = ("logo.png", Png) });
+            ["txtEntryFee"] = "200", ["PriceMoney"] = "5000" }, new() { ["flLogo"] = ("logo.png", Browser.Png) });
         Assert.Contains("Data saved successfully!", b.Html);
         await b.Get("Admin.aspx");
         return Regex.Match(b.Html, "Tournament.aspx\\?From=[^&]*&(amp;)?Id=([^\"]*)\">" + name + "<").Groups[2].Value;
     }
 
     [Fact]
-    public async Task Captain_makes_and_edits_a_tournament_and_an_inter_club_one_but_not_without_dates()
+    public async Task Captain_MakesAndEditsTournaments_ButNotWithoutDates()
     {
         var b = new Browser();
         var club = "Tour " + U();
@@ -47,7 +45,7 @@ public class TournamentTests
     }
 
     [Fact]
-    public async Task Invited_golfer_registers_from_the_mail_and_plays_rounds_on_the_leaderboard()
+    public async Task InvitedGolfer_RegistersFromTheMail_AndPlaysOnTheLeaderboard()
     {
         var cap = new Browser();
         var club = "Tour " + U();
