@@ -212,13 +212,6 @@ BEGIN
     ELSE
       SET r = STR_TO_DATE(d, '%m-%d-%Y');
     END IF;
-  ELSE
-    SET d = SUBSTRING_INDEX(TRIM(REPLACE(REPLACE(REGEXP_REPLACE(t, '^[A-Za-z]+day,? +', ''), ',', ' '), '  ', ' ')), ' ', 3);
-    IF d REGEXP '^[0-9]{1,2} [A-Za-z]+ [0-9]{4}$' THEN
-      SET r = COALESCE(STR_TO_DATE(d, '%d %M %Y'), STR_TO_DATE(d, '%d %b %Y'));
-    ELSEIF d REGEXP '^[A-Za-z]+ [0-9]{1,2} [0-9]{4}$' THEN
-      SET r = COALESCE(STR_TO_DATE(d, '%M %d %Y'), STR_TO_DATE(d, '%b %d %Y'));
-    END IF;
   END IF;
   IF r IS NULL OR YEAR(r) = 0 OR MONTH(r) = 0 OR DAYOFMONTH(r) = 0 THEN RETURN NULL; END IF;
   RETURN r;
@@ -409,30 +402,14 @@ CREATE OR REPLACE PROCEDURE Sp_Select_ActiveLeagues()
   WHERE l.Active = 1 ORDER BY l.StartDate DESC, l.Id DESC$$
 
 CREATE OR REPLACE PROCEDURE Sp_Select_LeagueInformation(IN pId VARCHAR(1000), IN pType VARCHAR(1000))
-BEGIN
-  IF LOWER(TRIM(IFNULL(pType, ''))) = 'tournament' THEN
-    SELECT Id, Name, IFNULL(Logo, '') AS Logo FROM tournaments WHERE Id = vd_int(pId);
-  ELSE
-    SELECT Id, Name, IFNULL(Logo, '') AS Logo FROM leagues WHERE Id = vd_int(pId);
-  END IF;
-END$$
+  SELECT Id, Name, IFNULL(Logo, '') AS Logo FROM leagues WHERE Id = vd_int(pId)$$
 
 CREATE OR REPLACE PROCEDURE Sp_Select_Leaderboard(IN pId VARCHAR(1000), IN pType VARCHAR(1000))
-BEGIN
-  IF LOWER(TRIM(IFNULL(pType, ''))) = 'tournament' THEN
-    SELECT TRIM(CONCAT(g.FirstName, ' ', g.LastName)) AS FullName, COUNT(*) AS Played, CAST(SUM(r.Points) AS SIGNED) AS Points,
-      ROUND(AVG(r.Points), 1) AS avg, CAST(SUM(r.Birdies) AS SIGNED) AS Birdies, g.Id
-    FROM tournament_rounds r JOIN golfers g ON g.Id = r.GolferId
-    WHERE r.TournamentId = vd_int(pId) GROUP BY g.Id, g.FirstName, g.LastName
-    ORDER BY Points DESC, FullName;
-  ELSE
-    SELECT TRIM(CONCAT(g.FirstName, ' ', g.LastName)) AS FullName, COUNT(*) AS Played, CAST(SUM(r.Points) AS SIGNED) AS Points,
-      ROUND(AVG(r.Points), 1) AS avg, CAST(SUM(r.Birdies) AS SIGNED) AS Birdies, g.Id
-    FROM league_rounds r JOIN golfers g ON g.Id = r.GolferId
-    WHERE r.LeagueId = vd_int(pId) GROUP BY g.Id, g.FirstName, g.LastName
-    ORDER BY Points DESC, FullName;
-  END IF;
-END$$
+  SELECT TRIM(CONCAT(g.FirstName, ' ', g.LastName)) AS FullName, COUNT(*) AS Played, CAST(SUM(r.Points) AS SIGNED) AS Points,
+    ROUND(AVG(r.Points), 1) AS avg, CAST(SUM(r.Birdies) AS SIGNED) AS Birdies, g.Id
+  FROM league_rounds r JOIN golfers g ON g.Id = r.GolferId
+  WHERE r.LeagueId = vd_int(pId) GROUP BY g.Id, g.FirstName, g.LastName
+  ORDER BY Points DESC, FullName$$
 
 CREATE OR REPLACE PROCEDURE SP_GetLeagueInfo(IN pLeagueId VARCHAR(1000))
   SELECT Id, Name, IFNULL(Logo, '') AS Logo FROM leagues WHERE Id = vd_int(pLeagueId)$$

@@ -73,16 +73,8 @@ sealed class Session
                         case 0x12: PreLogin(); break;
                         case 0x10: Login(); break;
                         case 0x03: Rpc(msg); break;
-                        case 0x01:                      // SQLBatch: not forwarded, just acknowledged
-                            Program.Log($"[{spid}] SQL batch ignored: {BatchText(msg)}");
-                            w.DoneToken(TdsWriter.Done, 0, 0, 0); w.Send();
-                            break;
                         case 0x06:                      // ATTENTION
                             w.DoneToken(TdsWriter.Done, TdsWriter.DoneAttn, 0, 0); w.Send();
-                            break;
-                        case 0x0E:                      // transaction manager request: not supported
-                            w.Error(50000, "Transactions are not supported by the TDS stand-in", null);
-                            w.DoneToken(TdsWriter.Done, TdsWriter.DoneError, 0, 0); w.Send();
                             break;
                         default:
                             Program.Log($"[{spid}] unsupported packet type 0x{type:X2}, closing");
@@ -155,17 +147,9 @@ sealed class Session
         w.Send();
     }
 
-    static string BatchText(byte[] msg)
-    {
-        var r = new TdsReader(msg);
-        r.Pos = r.I32();                                // skip ALL_HEADERS
-        string text = Encoding.Unicode.GetString(msg, r.Pos, msg.Length - r.Pos);
-        return Shorten(text);
-    }
-
     void Rpc(byte[] msg)
     {
-        var calls = new List<(string name, List<object> args)>();
+        var calls = new List<(string name, List<string> args)>();
         string error = null;
         try
         {
@@ -178,7 +162,7 @@ sealed class Session
                     throw new NotSupportedException($"RPC by procedure id {r.U16()} (sp_executesql and friends) is not supported by the stub");
                 string name = r.Ucs2(nameLength);
                 r.U16();                                // option flags
-                var args = new List<object>();
+                var args = new List<string>();
                 while (r.More && r.Peek() != 0xFF && r.Peek() != 0x80 && r.Peek() != 0xFE)
                 {
                     r.BVarChar();                       // parameter name: ignored, values are positional ("@Parameter1"... from Mono)
@@ -203,19 +187,19 @@ sealed class Session
     }
 
     /// <summary>Runs CALL name(@p0, ...) on MariaDB and writes its result sets, then RETURNSTATUS and DONEPROC.</summary>
-    void Call(string procName, List<object> args, bool last)
+    void Call(string procName, List<string> args, bool last)
     {
         // "[dbo].[Sp_X]" -> `Sp_X`
         string name = procName.Split('.').Last().Trim('[', ']', '"', '`');
         string sql = $"CALL `{name.Replace("`", "``")}`({string.Join(", ", args.Select((_, i) => "@p" + i))})";
         int more = last ? 0 : TdsWriter.DoneMore;
-        Program.Log($"[{spid}] {name}({string.Join(", ", args.Select(a => a == null ? "NULL" : $"'{Shorten(a.ToString())}'"))})");
+        Program.Log($"[{spid}] {name}({string.Join(", ", args.Select(a => a == null ? "NULL" : $"'{Shorten(a)}'"))})");
         try
         {
             using var conn = new MySqlConnection(connectionString);
             conn.Open();
             using var cmd = new MySqlCommand(sql, conn);
-            for (int i = 0; i < args.Count; i++) cmd.Parameters.AddWithValue("@p" + i, args[i] ?? DBNull.Value);
+            for (int i = 0; i < args.Count; i++) cmd.Parameters.AddWithValue("@p" + i, (object)args[i] ?? DBNull.Value);
             bool anyResult = false;
             int affected;
             using (var reader = cmd.ExecuteReader())
@@ -269,18 +253,12 @@ sealed class Session
             Type t = reader.GetFieldType(i);
             int size = s.ColumnSize ?? int.MaxValue;
             Kind kind =
-                t == typeof(bool) ? Kind.Bit :
-                t == typeof(ulong) && s.ProviderType == MySqlDbType.Bit ? (size == 1 ? Kind.Bit : Kind.I8) :
-                t == typeof(byte) ? Kind.I1 :
-                t == typeof(sbyte) || t == typeof(short) ? Kind.I2 :
-                t == typeof(ushort) || t == typeof(int) ? Kind.I4 :
+                t == typeof(bool) || t == typeof(ulong) && s.ProviderType == MySqlDbType.Bit && size == 1 ? Kind.Bit :
+                t == typeof(byte) || t == typeof(sbyte) || t == typeof(short) || t == typeof(ushort) || t == typeof(int) ? Kind.I4 :
                 t == typeof(uint) || t == typeof(long) || t == typeof(ulong) ? Kind.I8 :
-                t == typeof(float) ? Kind.F4 :
-                t == typeof(double) ? Kind.F8 :
+                t == typeof(float) || t == typeof(double) ? Kind.F8 :
                 t == typeof(decimal) ? Kind.Dec :
                 t == typeof(DateTime) || t == typeof(DateTimeOffset) || t == typeof(DateOnly) ? Kind.Date :
-                t == typeof(Guid) ? Kind.Guid :
-                t == typeof(byte[]) ? (size <= 8000 ? Kind.Bin : Kind.BinMax) :
                 size <= 2000 ? Kind.Str : Kind.StrMax;  // 2000 characters always fit NVARCHAR(4000)'s 8000 bytes
             int precision = Math.Clamp(s.NumericPrecision ?? 38, 1, 38);
             int scale = Math.Clamp(s.NumericScale ?? 0, 0, Math.Min(28, precision));   // SqlClient's decimal holds 28 at most

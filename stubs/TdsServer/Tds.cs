@@ -149,47 +149,19 @@ sealed class TdsReader
     public string Ucs2(int chars) => Encoding.Unicode.GetString(Bytes(chars * 2));
     public string BVarChar() => Ucs2(U8());
 
-    /// <summary>Reads one RPC parameter: TYPE_INFO then its value; returns null for NULL.</summary>
-    public object ReadTypedValue()
+    /// <summary>Reads one RPC parameter, a (N)VARCHAR as the site sends them: TYPE_INFO then its value; null for NULL.</summary>
+    public string ReadTypedValue()
     {
         int t = U8();
-        int fixedLen = t switch
-        {
-            0x1F => 0, 0x30 or 0x32 => 1, 0x34 => 2, 0x38 or 0x3B or 0x3A or 0x7A => 4, 0x7F or 0x3E or 0x3D or 0x3C => 8, _ => -1
-        };
-        if (fixedLen >= 0) return fixedLen == 0 ? null : Decode(t, Bytes(fixedLen), 0);
-        switch (t)
-        {
-            case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x6E: case 0x24:   // INTN BITN FLTN DATETIMN MONEYN GUID
-            {
-                U8(); int n = U8();
-                return n == 0 ? null : Decode(t, Bytes(n), 0);
-            }
-            case 0x6A: case 0x6C:                                               // DECIMALN NUMERICN
-            {
-                U8(); U8(); int scale = U8(); int n = U8();
-                return n == 0 ? null : Decode(t, Bytes(n), scale);
-            }
-            case 0x28: { int n = U8(); return n == 0 ? null : Decode(t, Bytes(n), 0); }   // DATEN
-            case 0x29: case 0x2A: case 0x2B:                                    // TIMEN DATETIME2N DATETIMEOFFSETN
-            {
-                int scale = U8(); int n = U8();
-                return n == 0 ? null : Decode(t, Bytes(n), scale);
-            }
-            case 0xA5: case 0xAD: case 0xA7: case 0xAF: case 0xE7: case 0xEF:  // (N)VAR(CHAR|BINARY)
-            {
-                int max = U16();
-                bool chars = t != 0xA5 && t != 0xAD;
-                if (chars) Bytes(5);                                            // collation
-                byte[] data;
-                if (max == 0xFFFF) data = ReadPlp();
-                else { int n = U16(); data = n == 0xFFFF ? null : Bytes(n); }
-                if (data == null) return null;
-                if (!chars) return data;
-                return t == 0xE7 || t == 0xEF ? Encoding.Unicode.GetString(data) : Encoding.Latin1.GetString(data);
-            }
-            default: throw new NotSupportedException($"RPC parameter of TDS type 0x{t:X2} is not supported by the stub");
-        }
+        if (t != 0xA7 && t != 0xAF && t != 0xE7 && t != 0xEF)
+            throw new NotSupportedException($"RPC parameter of TDS type 0x{t:X2} is not supported by the stub");
+        int max = U16();
+        Bytes(5);                                                       // collation
+        byte[] data;
+        if (max == 0xFFFF) data = ReadPlp();
+        else { int n = U16(); data = n == 0xFFFF ? null : Bytes(n); }
+        if (data == null) return null;
+        return t == 0xE7 || t == 0xEF ? Encoding.Unicode.GetString(data) : Encoding.Latin1.GetString(data);
     }
 
     byte[] ReadPlp()
@@ -200,55 +172,9 @@ sealed class TdsReader
         for (int n = I32(); n != 0; n = I32()) ms.Write(Bytes(n), 0, n);
         return ms.ToArray();
     }
-
-    static object Decode(int t, byte[] v, int scale)
-    {
-        switch (t)
-        {
-            case 0x30: return v[0];
-            case 0x32: case 0x68: return v[0] != 0;
-            case 0x34: case 0x38: case 0x7F: case 0x26:
-                return v.Length switch { 1 => (object)v[0], 2 => BitConverter.ToInt16(v, 0), 4 => BitConverter.ToInt32(v, 0), _ => BitConverter.ToInt64(v, 0) };
-            case 0x3B: case 0x3E: case 0x6D:
-                return v.Length == 4 ? BitConverter.ToSingle(v, 0) : BitConverter.ToDouble(v, 0);
-            case 0x3A: case 0x3D: case 0x6F:
-                return v.Length == 4
-                    ? new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(v, 0)).AddMinutes(BitConverter.ToUInt16(v, 2))
-                    : new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(v, 0)).AddTicks(BitConverter.ToUInt32(v, 4) * 100000L / 3);
-            case 0x3C: case 0x7A: case 0x6E:
-                return v.Length == 4 ? BitConverter.ToInt32(v, 0) / 10000m
-                    : ((long)BitConverter.ToInt32(v, 0) << 32 | BitConverter.ToUInt32(v, 4)) / 10000m;
-            case 0x24: return new Guid(v);
-            case 0x6A: case 0x6C:
-            {
-                byte[] m = new byte[12];
-                Array.Copy(v, 1, m, 0, Math.Min(12, v.Length - 1));
-                return new decimal(BitConverter.ToInt32(m, 0), BitConverter.ToInt32(m, 4), BitConverter.ToInt32(m, 8), v[0] == 0, (byte)scale);
-            }
-            case 0x28: return DateFrom(v, 0);
-            case 0x29: return TimeFrom(v, v.Length, scale);
-            case 0x2A: return DateFrom(v, v.Length - 3).Add(TimeFrom(v, v.Length - 3, scale));
-            case 0x2B:
-            {
-                DateTime utc = DateFrom(v, v.Length - 5).Add(TimeFrom(v, v.Length - 5, scale));
-                var offset = TimeSpan.FromMinutes(BitConverter.ToInt16(v, v.Length - 2));
-                return new DateTimeOffset(utc.Ticks, TimeSpan.Zero).ToOffset(offset);
-            }
-        }
-        throw new NotSupportedException($"TDS type 0x{t:X2}");
-    }
-
-    static DateTime DateFrom(byte[] v, int at) => DateTime.MinValue.AddDays(v[at] | v[at + 1] << 8 | v[at + 2] << 16);
-    static TimeSpan TimeFrom(byte[] v, int len, int scale)
-    {
-        long units = 0;
-        for (int i = len - 1; i >= 0; i--) units = units << 8 | v[i];
-        for (int i = scale; i < 7; i++) units *= 10;
-        return new TimeSpan(units);
-    }
 }
 
-enum Kind { Str, StrMax, Bit, I1, I2, I4, I8, F4, F8, Dec, Date, Guid, Bin, BinMax }
+enum Kind { Str, StrMax, Bit, I4, I8, F8, Dec, Date }
 
 /// <summary>A result column as sent to the client, and how its values are encoded.</summary>
 sealed class Column
@@ -264,17 +190,11 @@ sealed class Column
             case Kind.Str: w.U8(0xE7); w.U16(8000); w.Bytes(TdsWriter.Collation); break;
             case Kind.StrMax: w.U8(0xE7); w.U16(0xFFFF); w.Bytes(TdsWriter.Collation); break;
             case Kind.Bit: w.U8(0x68); w.U8(1); break;
-            case Kind.I1: w.U8(0x26); w.U8(1); break;
-            case Kind.I2: w.U8(0x26); w.U8(2); break;
             case Kind.I4: w.U8(0x26); w.U8(4); break;
             case Kind.I8: w.U8(0x26); w.U8(8); break;
-            case Kind.F4: w.U8(0x6D); w.U8(4); break;
             case Kind.F8: w.U8(0x6D); w.U8(8); break;
             case Kind.Dec: w.U8(0x6A); w.U8(17); w.U8(Precision); w.U8(Scale); break;
             case Kind.Date: w.U8(0x6F); w.U8(8); break;
-            case Kind.Guid: w.U8(0x24); w.U8(16); break;
-            case Kind.Bin: w.U8(0xA5); w.U16(8000); break;
-            case Kind.BinMax: w.U8(0xA5); w.U16(0xFFFF); break;
         }
     }
 
@@ -282,36 +202,32 @@ sealed class Column
     {
         if (v == null || v is DBNull)
         {
-            if (Kind == Kind.StrMax || Kind == Kind.BinMax) w.U64(ulong.MaxValue);
-            else if (Kind == Kind.Str || Kind == Kind.Bin) w.U16(0xFFFF);
+            if (Kind == Kind.StrMax) w.U64(ulong.MaxValue);
+            else if (Kind == Kind.Str) w.U16(0xFFFF);
             else w.U8(0);
             return;
         }
         switch (Kind)
         {
-            case Kind.Str: case Kind.Bin:
+            case Kind.Str:
             {
-                byte[] b = Kind == Kind.Bin ? (byte[])v : Encoding.Unicode.GetBytes(AsString(v));
+                byte[] b = Encoding.Unicode.GetBytes(AsString(v));
                 if (b.Length > 8000) throw new InvalidOperationException($"value of column '{Name}' is longer than its declared size");
                 w.U16(b.Length); w.Bytes(b);
                 break;
             }
-            case Kind.StrMax: case Kind.BinMax:
+            case Kind.StrMax:
             {
-                byte[] b = Kind == Kind.BinMax ? (byte[])v : Encoding.Unicode.GetBytes(AsString(v));
+                byte[] b = Encoding.Unicode.GetBytes(AsString(v));
                 w.U64((ulong)b.Length);
                 if (b.Length > 0) { w.U32(b.Length); w.Bytes(b); }
                 w.U32(0);                               // PLP terminator
                 break;
             }
             case Kind.Bit: w.U8(1); w.U8(Convert.ToBoolean(v) ? 1 : 0); break;
-            case Kind.I1: w.U8(1); w.U8(Convert.ToByte(v)); break;
-            case Kind.I2: w.U8(2); w.U16(Convert.ToInt16(v)); break;
             case Kind.I4: w.U8(4); w.U32(Convert.ToInt32(v)); break;
             case Kind.I8: w.U8(8); w.U64(unchecked((ulong)Convert.ToInt64(v))); break;
-            case Kind.F4: w.U8(4); w.Bytes(BitConverter.GetBytes(Convert.ToSingle(v))); break;
             case Kind.F8: w.U8(8); w.Bytes(BitConverter.GetBytes(Convert.ToDouble(v))); break;
-            case Kind.Guid: w.U8(16); w.Bytes(((Guid)v).ToByteArray()); break;
             case Kind.Date:
             {
                 DateTime dt = v switch
