@@ -135,6 +135,19 @@ public class LeagueTests
     }
 
     [Fact]
+    public async Task RoundDatedWithAMonthNameShowsItsDateOnGolferRounds()
+    {
+        var l = await NewLeague();
+        var a = await Member(l, "Ann");
+        await a.Get("LeagueRound.aspx?LId=" + l.Id);
+        var f = Fields("30"); f["txtRondDate"] = "Saturday, December 19, 2026";
+        await a.Post("btnSave", f);
+        Assert.Contains("League game data captured successfully!", a.Html);
+        await a.Get((await Board(a, l.Id)).Item2.Single());
+        Assert.Contains("<td>12/19/2026</td>", a.Html);
+    }
+
+    [Fact]
     public async Task LeagueRoundChecksEveryField()
     {
         var l = await NewLeague();
