@@ -213,11 +213,13 @@ BEGIN
       SET r = STR_TO_DATE(d, '%m-%d-%Y');
     END IF;
   ELSE
-    SET d = SUBSTRING_INDEX(REGEXP_REPLACE(REGEXP_REPLACE(t, '(?i)^(mon|tue|wed|thu|fri|sat|sun)[a-z]*,? *', ''), '[, ]+', ' '), ' ', 3);
-    IF d REGEXP '^[0-9]{1,2} [A-Za-z]+ [0-9]{4}$' THEN
+    SET d = SUBSTRING_INDEX(REGEXP_REPLACE(REGEXP_REPLACE(t, '(?i)^(mon|tue|wed|thu|fri|sat|sun)[a-z]*,? *', ''), '[-/., ]+', ' '), ' ', 3);
+    IF d REGEXP '^[0-9]{1,2} [A-Za-z]+ ([0-9]{2}){1,2}$' THEN
       SET r = STR_TO_DATE(d, '%d %M %Y');
-    ELSEIF d REGEXP '^[A-Za-z]+ [0-9]{1,2} [0-9]{4}$' THEN
+    ELSEIF d REGEXP '^[A-Za-z]+ [0-9]{1,2} ([0-9]{2}){1,2}$' THEN
       SET r = STR_TO_DATE(d, '%M %d %Y');
+    ELSEIF d REGEXP '^[0-9]{4} [A-Za-z]+ [0-9]{1,2}$' THEN
+      SET r = STR_TO_DATE(d, '%Y %M %d');
     END IF;
   END IF;
   IF r IS NULL OR YEAR(r) = 0 OR MONTH(r) = 0 OR DAYOFMONTH(r) = 0 THEN RETURN NULL; END IF;

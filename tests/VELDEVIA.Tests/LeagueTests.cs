@@ -140,7 +140,7 @@ public class LeagueTests
         var l = await NewLeague();
         var a = await Member(l, "Ann");
         await a.Get("LeagueRound.aspx?LId=" + l.Id);
-        var f = Fields("30"); f["txtRondDate"] = "Saturday, December 19, 2026";
+        var f = Fields("30"); f["txtRondDate"] = "Saturday, 19-Dec-2026";
         await a.Post("btnSave", f);
         Assert.Contains("League game data captured successfully!", a.Html);
         await a.Get((await Board(a, l.Id)).Item2.Single());
