@@ -30,12 +30,12 @@ namespace VELDEVIA
                 if (sqlD.Read())
                 {
                     SMyClubs = "<p><a href=\"ClubMaint.aspx?From=" + GenFuncs.Encrypt("Read") + "&Id=" + GenFuncs.Encrypt(sqlD["Id"].ToString()) +
-                               "\">" + sqlD["ClubName"] + "</a></p>";
+                               "\">" + Server.HtmlEncode(sqlD["ClubName"].ToString()) + "</a></p>";
                     while (sqlD.Read())
                     {
                         SMyClubs = SMyClubs + "<p><a href=\"ClubMaint.aspx?From="
                                             + GenFuncs.Encrypt("Read") + "&Id=" + GenFuncs.Encrypt(sqlD["Id"].ToString())
-                                            + "\">" + sqlD["ClubName"] + "</a></p>";
+                                            + "\">" + Server.HtmlEncode(sqlD["ClubName"].ToString()) + "</a></p>";
                     }
                 }
 
@@ -58,11 +58,11 @@ namespace VELDEVIA
                 if (sdr.Read())
                 {
                     SMyLeagues = "<p><a href=\"LeagueMaint.aspx?Id=" + GenFuncs.Encrypt(sdr["Id"].ToString()) +
-                               "\">" + sdr["Name"] + "</a></p>";
+                               "\">" + Server.HtmlEncode(sdr["Name"].ToString()) + "</a></p>";
                     while (sdr.Read())
                     {
                         SMyLeagues = SMyLeagues + "<p><a href=\"LeagueMaint.aspx?Id="
-                                                + GenFuncs.Encrypt(sdr["Id"].ToString()) + "\">" + sdr["Name"] + "</a></p>";
+                                                + GenFuncs.Encrypt(sdr["Id"].ToString()) + "\">" + Server.HtmlEncode(sdr["Name"].ToString()) + "</a></p>";
                     }
                 }
 
@@ -70,7 +70,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex);
+                throw;
             }
         }
 
@@ -84,13 +84,13 @@ namespace VELDEVIA
                 if (sqlD.Read())
                 {
                     SMyTournaments = "<p><a href=\"Tournament.aspx?From=" + GenFuncs.Encrypt("Admin") +
-                                     "&Id=" + GenFuncs.Encrypt(sqlD["Id"].ToString()) + "\">" + sqlD["Name"] +
+                                     "&Id=" + GenFuncs.Encrypt(sqlD["Id"].ToString()) + "\">" + Server.HtmlEncode(sqlD["Name"].ToString()) +
                                      "</a></p>";
                     while (sqlD.Read())
                     {
                         SMyTournaments = SMyTournaments + "<p><a href=\"Tournament.aspx?From=" + GenFuncs.Encrypt("Admin")
                                                 + "&Id=" + GenFuncs.Encrypt(sqlD["Id"].ToString()) +
-                                         "\">" + sqlD["Name"] + "</a></p>";
+                                         "\">" + Server.HtmlEncode(sqlD["Name"].ToString()) + "</a></p>";
                     }
                 }
 

@@ -29,24 +29,33 @@ public class DAL
     //Method to open a reader that closes its connection when it is closed
     public SqlDataReader OpenReader(string sConnectionString, string sProcedure, SqlParameter[] pParams)
     {
-        return Command(sConnectionString, sProcedure, pParams).ExecuteReader(CommandBehavior.CloseConnection);
+        SqlCommand cmd = Command(sConnectionString, sProcedure, pParams);
+        try
+        {
+            return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+        }
+        catch
+        {
+            cmd.Connection.Close();
+            throw;
+        }
     }
 
     public void ExecuterWriter(string sConnectionString, string sProcedure, SqlParameter[] pParams)
     {
         using (SqlCommand cmd = Command(sConnectionString, sProcedure, pParams))
+        using (cmd.Connection)
         {
             cmd.ExecuteNonQuery();
-            cmd.Connection.Close();
         }
     }
 
     public string ExecuteScalar(string sConnectionString, string sProcedure, SqlParameter[] pParams)
     {
         using (SqlCommand cmd = Command(sConnectionString, sProcedure, pParams))
+        using (cmd.Connection)
         {
             object oValue = cmd.ExecuteScalar();
-            cmd.Connection.Close();
             return oValue == null ? "" : oValue.ToString();
         }
     }
@@ -54,10 +63,10 @@ public class DAL
     public DataView ExecuteDataview(string sConnectionString, string sProcedure, SqlParameter[] pParams)
     {
         using (SqlCommand cmd = Command(sConnectionString, sProcedure, pParams))
+        using (cmd.Connection)
         {
             DataTable dtTable = new DataTable();
             new SqlDataAdapter(cmd).Fill(dtTable);
-            cmd.Connection.Close();
             return dtTable.DefaultView;
         }
     }

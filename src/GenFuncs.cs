@@ -1,9 +1,11 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Web;
 
 public class GenFuncs
 {
@@ -127,14 +129,14 @@ public class GenFuncs
             SqlDataReader sdr;
             string sComment = "";
             string UserName = "";
-            if (sFeature == "CdReview")
+            if (sFeature == "CDReview")
             {
                 sdr = ADal.OpenReader(Conn, "Sp_Select_CdReview_Comments", ADal.Pramz(sId));
                 if (sdr.Read())
                 {
                     if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                     {
-                        UserName = sdr["UserName"].ToString();
+                        UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                     }
                     else
                     {
@@ -144,13 +146,13 @@ public class GenFuncs
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                     + sdr["Image"] + "\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/>";
                     }
                     else
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/>";
                     }
                     while (sdr.Read())
@@ -158,7 +160,7 @@ public class GenFuncs
 
                         if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                         {
-                            UserName = sdr["UserName"].ToString();
+                            UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                         }
                         else
                         {
@@ -168,13 +170,13 @@ public class GenFuncs
                         {
                             sComment = sComment + "<div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                                     + sdr["Image"] + "\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                              "</Div><div class=\"clear\"></div> <br/>";
                         }
                         else
                         {
                             sComment = sComment + "<div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                                         "</Div><div class=\"clear\"></div> <br/><br/><br/>";
 
                         }
@@ -192,7 +194,7 @@ public class GenFuncs
 
                     if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                     {
-                        UserName = sdr["UserName"].ToString();
+                        UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                     }
                     else
                     {
@@ -202,13 +204,13 @@ public class GenFuncs
                     {
                         sComment = "<div><div><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                     + sdr["Image"] + "\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
                     }
                     else
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
 
                     }
@@ -218,7 +220,7 @@ public class GenFuncs
 
                         if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                         {
-                            UserName = sdr["UserName"].ToString();
+                            UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                         }
                         else
                         {
@@ -228,13 +230,13 @@ public class GenFuncs
                         {
                             sComment = sComment + "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                                     + sdr["Image"] + "\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                              "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
                         }
                         else
                         {
                             sComment = sComment + "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                                         "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
 
                         }
@@ -252,7 +254,7 @@ public class GenFuncs
 
                     if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                     {
-                        UserName = sdr["UserName"].ToString();
+                        UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                     }
                     else
                     {
@@ -262,13 +264,13 @@ public class GenFuncs
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                     + sdr["Image"] + "\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
                     }
                     else
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                      "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
 
                     }
@@ -278,7 +280,7 @@ public class GenFuncs
 
                         if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                         {
-                            UserName = sdr["UserName"].ToString();
+                            UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                         }
                         else
                         {
@@ -288,13 +290,13 @@ public class GenFuncs
                         {
                             sComment = sComment + "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                                     + sdr["Image"] + "\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                              "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
                         }
                         else
                         {
                             sComment = sComment + "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                                         "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
 
                         }
@@ -312,7 +314,7 @@ public class GenFuncs
 
                     if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                     {
-                        UserName = sdr["UserName"].ToString();
+                        UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                     }
                     else
                     {
@@ -322,13 +324,13 @@ public class GenFuncs
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                     + sdr["Image"] + "\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
                     }
                     else
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
 
                     }
@@ -338,7 +340,7 @@ public class GenFuncs
 
                         if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                         {
-                            UserName = sdr["UserName"].ToString();
+                            UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                         }
                         else
                         {
@@ -348,13 +350,13 @@ public class GenFuncs
                         {
                             sComment = sComment + "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                                     + sdr["Image"] + "\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                              "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
                         }
                         else
                         {
                             sComment = sComment + "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                                         "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
 
                         }
@@ -366,13 +368,13 @@ public class GenFuncs
             }
             else if (sFeature == "Swag")
             {
-                sdr = ADal.OpenReader(Conn, "Sp_Select_ArtistProfile_Comments", ADal.Pramz(sId));
+                sdr = ADal.OpenReader(Conn, "Sp_SneakComments_Select", ADal.Pramz(sId));
                 if (sdr.Read())
                 {
 
                     if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                     {
-                        UserName = sdr["UserName"].ToString();
+                        UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                     }
                     else
                     {
@@ -382,13 +384,13 @@ public class GenFuncs
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                     + sdr["Image"] + "\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
                     }
                     else
                     {
                         sComment = "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
 
                     }
@@ -398,7 +400,7 @@ public class GenFuncs
 
                         if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                         {
-                            UserName = sdr["UserName"].ToString();
+                            UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                         }
                         else
                         {
@@ -408,13 +410,13 @@ public class GenFuncs
                         {
                             sComment = sComment + "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                                     + sdr["Image"] + "\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                              "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
                         }
                         else
                         {
                             sComment = sComment + "<div><div class=\"avatar\"><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/Default.jpg\"/>";
-                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" + 
+                            sComment = sComment + "</div><div><div class=\"quiet\">" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" + 
                                                                         "</Div><div class=\"clear\"></div></Div> <br/><br/><br/>";
 
                         }
@@ -431,7 +433,7 @@ public class GenFuncs
                 {
                     if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                     {
-                        UserName = sdr["UserName"].ToString();
+                        UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                     }
                     else
                     {
@@ -441,13 +443,13 @@ public class GenFuncs
                     {
                         sComment = "<div><div><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                     + sdr["Image"] + "\"/>";
-                        sComment = sComment + "</div><div>" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div>" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</div> <br/>";
                     }
                     else
                     {
                         sComment = "<div><div><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Logo/Default.png\"/>";
-                        sComment = sComment + "</div><div>" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                        sComment = sComment + "</div><div>" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                      "</Div> <br/>";
 
                     }
@@ -457,7 +459,7 @@ public class GenFuncs
 
                         if (sdr["UserName"].ToString() != "" && sdr["UserName"] != null)
                         {
-                            UserName = sdr["UserName"].ToString();
+                            UserName = HttpUtility.HtmlEncode(sdr["UserName"].ToString());
                         }
                         else
                         {
@@ -467,13 +469,13 @@ public class GenFuncs
                         {
                             sComment = sComment + "<div><div><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\""
                                                     + sdr["Image"] + "\"/>";
-                            sComment = sComment + "</div><div><div>" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                            sComment = sComment + "</div><div><div>" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                              "</Div><br/>";
                         }
                         else
                         {
                             sComment = sComment + "<div><div><img height=\"75px\" width=\"75px\" title=\"avatar image\" alt=\"avatar image\" src=\"Images/logo.png\"/>";
-                            sComment = sComment + "</div><div>" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + sdr["Comment"] + "<br/>" +
+                            sComment = sComment + "</div><div>" + sdr["DateCreated"] + "</div><b>" + UserName + ": </b> " + HttpUtility.HtmlEncode(sdr["Comment"].ToString()) + "<br/>" +
                                                                         "</Div> <br/>";
 
                         }
@@ -556,7 +558,7 @@ public class GenFuncs
             (from, to, email_subject, email_body);
 
             message.IsBodyHtml = true;
-            smtpClient.Credentials = new System.Net.NetworkCredential("info@webstudio.example", "SMTP_PASSWORD_PLACEHOLDER");
+            smtpClient.Credentials = new System.Net.NetworkCredential("info@webstudio.example", ConfigurationManager.AppSettings["SmtpPassword"]);
             smtpClient.Send(message);
 
             return true;
@@ -586,7 +588,7 @@ public class GenFuncs
 
             message.IsBodyHtml = true;
             smtpClient.Host = "203.0.113.20";
-            smtpClient.Credentials = new System.Net.NetworkCredential("admin@musicportal.example", "SMTP_PASSWORD_PLACEHOLDER");
+            smtpClient.Credentials = new System.Net.NetworkCredential("admin@musicportal.example", ConfigurationManager.AppSettings["MasterSmtpPassword"]);
             smtpClient.Send(message);
 
             return true;
@@ -667,12 +669,16 @@ public class GenFuncs
             {
                 string sFileName = System.IO.Path.GetFileNameWithoutExtension(fUploader.FileName) + number;
                 sFileName = ReplaceFunnyCharacters(sFileName);
-                sFileExtension = System.IO.Path.GetExtension(fUploader.FileName);
+                sFileExtension = System.IO.Path.GetExtension(fUploader.FileName).ToLower();
                 if (sFileTpye == "IMAGE")
                 {
                     if (IsImageFile(sFileExtension))
                     {
                         fUploader.SaveAs(System.IO.Path.Combine(sPath, sFolder, sFileName + sFileExtension));
+                    }
+                    else
+                    {
+                        return "";
                     }
                 }
                 else if (sFileTpye == "AUDIO")
@@ -682,6 +688,10 @@ public class GenFuncs
                         fUploader.SaveAs("C:\\Domains\\golfleague.example\\wwwroot\\images\\"
                             + sFolder + "\\" + sFileName + sFileExtension);
                     }
+                    else
+                    {
+                        return "";
+                    }
                 }
                 else if (sFileTpye == "VIDEO")
                 {
@@ -690,12 +700,20 @@ public class GenFuncs
                         fUploader.SaveAs("C:\\Domains\\webstudio.example\\wwwroot\\"
                             + sFolder + "\\" + sFileName + sFileExtension);
                     }
+                    else
+                    {
+                        return "";
+                    }
                 }
                 else
                 {
                     if (sFileExtension == "")
                     {
                         return "Error: File extension not found";
+                    }
+                    if (!IsImageFile(sFileExtension) && !IsAudioFile(sFileExtension) && !IsVideoFile(sFileExtension))
+                    {
+                        return "";
                     }
                     fUploader.SaveAs("C:\\Domains\\webstudio.example\\wwwroot\\"
                             + sFolder + "\\" + sFileName + sFileExtension);
@@ -779,7 +797,7 @@ public class GenFuncs
         byte[] clearBytes = Encoding.Unicode.GetBytes(clearText);
         using (Aes encryptor = Aes.Create())
         {
-            Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes("ENCRYPTION_KEY_PLACEHOLDER", Encoding.ASCII.GetBytes("SALT_PLACEHOLDER"));
+            Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes(ConfigurationManager.AppSettings["EncryptionKey"], Encoding.ASCII.GetBytes(ConfigurationManager.AppSettings["EncryptionSalt"]));
             if (encryptor != null)
             {
                 encryptor.Key = pdb.GetBytes(32);
@@ -804,7 +822,7 @@ public class GenFuncs
         byte[] cipherBytes = Convert.FromBase64String(cipherText);
         using (Aes encryptor = Aes.Create())
         {
-            Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes("ENCRYPTION_KEY_PLACEHOLDER", Encoding.ASCII.GetBytes("SALT_PLACEHOLDER"));
+            Rfc2898DeriveBytes pdb = new Rfc2898DeriveBytes(ConfigurationManager.AppSettings["EncryptionKey"], Encoding.ASCII.GetBytes(ConfigurationManager.AppSettings["EncryptionSalt"]));
             if (encryptor != null)
             {
                 encryptor.Key = pdb.GetBytes(32);

@@ -1,4 +1,4 @@
-<%@ Page Title="Member Registration" Language="C#" MasterPageFile="~/Site1.Master" AutoEventWireup="true" Inherits="VELDEVIA.MemberReg" %>
+<%@ Page Title="Member Registration" Language="C#" MasterPageFile="~/Site1.Master" AutoEventWireup="true" Inherits="VELDEVIA.MemberReg" ViewStateEncryptionMode="Always" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <h2>Member Registration</h2>
     <div id="dvMain" runat="server">

@@ -35,7 +35,7 @@ namespace VELDEVIA
                 }
 
 
-                if (ViewState["TournamentId"] != null)
+                if (ViewState["TournamentId"] != null && ViewState["Email"] != null)
                 {
                     GetUserId(ViewState["Email"].ToString());
                 }
@@ -87,7 +87,10 @@ namespace VELDEVIA
             {
                 txtEmail.Value = ViewState["Email"].ToString();
                  txtEmail.Attributes.Add("disabled", "disabled");
-                CheckIfExistingUser(ViewState["Email"].ToString());
+                if (!IsPostBack)
+                {
+                    CheckIfExistingUser(ViewState["Email"].ToString());
+                }
                
 
             }
@@ -120,8 +123,12 @@ namespace VELDEVIA
                 SqlDataReader drSqlDataReader = oDAL.OpenReader(Application["Conn"].ToString(), "Sp_CheckEmail", oDAL.Pramz(sEmail));
                 if (drSqlDataReader.Read())
                 {
+                    if (Session["UserId"] == null)
+                    {
+                        drSqlDataReader.Close();
+                        Response.Redirect("login.aspx");
+                    }
                     ViewState["Id"] = drSqlDataReader["Id"].ToString();
-                    Session["UserId"] = ViewState["Id"].ToString();
                     txtFirstName.Value = drSqlDataReader["FirstName"].ToString();
                     LastName.Value = drSqlDataReader["LastName"].ToString();
                     txtHCP.Text = drSqlDataReader["HCP"].ToString();
@@ -139,7 +146,7 @@ namespace VELDEVIA
                     }
                     chkPrivate.Checked = Convert.ToBoolean(drSqlDataReader["Private"].ToString());
 
-                    if (drSqlDataReader["Propic"] != null)
+                    if (drSqlDataReader["Propic"].ToString() != "")
                     {
                         imgprofile.Src = drSqlDataReader["Propic"].ToString();
                         imgprofile.Visible = true;
@@ -154,11 +161,12 @@ namespace VELDEVIA
 
                 }
 
+                drSqlDataReader.Close();
             }
 
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
 
 
@@ -171,8 +179,8 @@ namespace VELDEVIA
             {
                 DAL oDAL = new DAL();
 
-                Session["UserId"] = oDAL.ExecuteScalar(Application["Conn"].ToString(), "Sp_GetUserId", oDAL.Pramz(sEmailAddress));
-                if (Session["UserId"].ToString() == "")
+                string sUserId = oDAL.ExecuteScalar(Application["Conn"].ToString(), "Sp_GetUserId", oDAL.Pramz(sEmailAddress));
+                if (Session["UserId"] == null || Session["UserId"].ToString() != sUserId)
                 {
                     Session["UserId"] = null;
                 }
@@ -205,7 +213,10 @@ namespace VELDEVIA
                     txtCellPhone.Value = drSqlDataReader["Contact"].ToString();
                     txtPassword.Value = drSqlDataReader["pwd"].ToString();
                     ViewState["pwd"] = drSqlDataReader["pwd"].ToString();
-                    ViewState["ClubId"] = drSqlDataReader["ClubId"].ToString();
+                    if (Request.QueryString["ClubId"] == null)
+                    {
+                        ViewState["ClubId"] = drSqlDataReader["ClubId"].ToString();
+                    }
 
                     Twitter.Value = drSqlDataReader["TwitterHandle"].ToString();
                     Instagram.Value = drSqlDataReader["Instagram"].ToString();
@@ -232,7 +243,7 @@ namespace VELDEVIA
                     }
                     chkPrivate.Checked = Convert.ToBoolean(drSqlDataReader["Private"].ToString());
 
-                    if (drSqlDataReader["Propic"] != null)
+                    if (drSqlDataReader["Propic"].ToString() != "")
                     {
                         imgprofile.Src = drSqlDataReader["Propic"].ToString();
                         imgprofile.Visible = true;
@@ -333,6 +344,7 @@ namespace VELDEVIA
                 {
                     this.lblMessage.Text = "Please enter your password.";
                     this.lblMessage.ForeColor = System.Drawing.Color.Red;
+                    return;
                 }
 
                 if (flLogo.HasFile == true)
@@ -387,6 +399,8 @@ namespace VELDEVIA
                         Session["Propic"] = drSqlDataReader["ProPic"].ToString();
                         Session["MemberType"] = drSqlDataReader["MemberTypeName"].ToString();
                     }
+
+                    drSqlDataReader.Close();
                   
                 }
 
@@ -406,7 +420,7 @@ namespace VELDEVIA
 
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 

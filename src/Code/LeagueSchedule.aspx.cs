@@ -58,9 +58,9 @@ namespace VELDEVIA
                 DgRounds.DataSource = Session["dv"];
                 DgRounds.DataBind();
 
-                if (Session["Events_dgDgRounds_Page"] != null || DgRounds.PageCount > 0)
+                if (Session["Events_DgRounds_Page"] != null || DgRounds.PageCount > 0)
                 {
-                    if ((DgRounds.PageCount - 1) <= Convert.ToInt32(Session["Events_DgRounds_Page"]))
+                    if (Convert.ToInt32(Session["Events_DgRounds_Page"]) <= (DgRounds.PageCount - 1))
                     {
                         DgRounds.CurrentPageIndex = Convert.ToInt32(Session["Events_DgRounds_Page"]);
                         DgRounds.DataBind();
@@ -71,7 +71,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
 
         }
@@ -194,6 +194,14 @@ namespace VELDEVIA
                 DAL dl = new DAL();
                 int Id = this.ViewState["Id"] == null ? 0 : Convert.ToInt32(this.ViewState["Id"]);
                 int LeagueId = this.ViewState["LId"] == null ? 0 : Convert.ToInt32(this.ViewState["LId"]);
+                if (Id == 0 && LeagueId == 0)
+                {
+                    lblMessage.Text = "Please select a league.";
+                    lblMessage.ForeColor = System.Drawing.Color.Red;
+                    lblMessage2.Text = "Please select a league.";
+                    lblMessage2.ForeColor = System.Drawing.Color.Red;
+                    return;
+                }
                 dl.ExecuterWriter(Application["Conn"].ToString(), "Sp_InsertUpdate_ScheduledRound", dl.Pramz(Id.ToString(), LeagueId.ToString(),
                     txtCourse.Value.ToString(), txtRondDate.Text.ToString(),
                     txtFee.Value.ToString(),Session["UserId"].ToString()));
@@ -206,7 +214,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 

@@ -31,7 +31,7 @@ namespace VELDEVIA
                     SList = SList + "<div class=\"dlab-box p-a20 border-1 bg-gray\"><div class=\"dlab-thum-bx dlab-img-overlay1 dlab-img-effect zoom\"> <img src = \"" + dr["Logo"].ToString() + "\" alt=\"\">";
 
                     SList = SList + "<div class=\"overlay-bx\"><div class=\"overlay-icon\"></div>";
-                    SList = SList + "</div></div><div class=\"dlab-info p-t20 text-center\"><h4 class=\"dlab-title m-t0 text-uppercase\"><a href =\"#\">" + dr["Name"].ToString() + "</a></h4><p>" + dr["ClubName"].ToString() + "</p><h2 class=\"m-b0\">" + dr["Count"].ToString() + " Golfers </h2><a href=\"Leaderboard.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString()) + "&Type=League\" class=\"site-button  m-t15\">View Log</a> </div></div></div>";
+                    SList = SList + "</div></div><div class=\"dlab-info p-t20 text-center\"><h4 class=\"dlab-title m-t0 text-uppercase\"><a href =\"#\">" + Server.HtmlEncode(dr["Name"].ToString()) + "</a></h4><p>" + Server.HtmlEncode(dr["ClubName"].ToString()) + "</p><h2 class=\"m-b0\">" + dr["Count"].ToString() + " Golfers </h2><a href=\"Leaderboard.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString()) + "&Type=League\" class=\"site-button  m-t15\">View Log</a> </div></div></div>";
 
                      
 
@@ -41,7 +41,7 @@ namespace VELDEVIA
                         SList = SList + "<div class=\"dlab-box p-a20 border-1 bg-gray\"><div class=\"dlab-thum-bx dlab-img-overlay1 dlab-img-effect zoom\"> <img src = \"" + dr["Logo"].ToString() + "\" alt=\"\">";
 
                         SList = SList + "<div class=\"overlay-bx\"><div class=\"overlay-icon\"> </div>";
-                        SList = SList + "</div></div><div class=\"dlab-info p-t20 text-center\"><h4 class=\"dlab-title m-t0 text-uppercase\"><a href =\"#\"> " + dr["Name"].ToString() + "</a></h4><p>" + dr["ClubName"].ToString() + "</p><h2 class=\"m-b0\">" + dr["Count"].ToString() + " Golfers </h2><a href=\"Leaderboard.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString()) + "&Type=League\" class=\"site-button  m-t15\">View Log</a> </div></div></div>";
+                        SList = SList + "</div></div><div class=\"dlab-info p-t20 text-center\"><h4 class=\"dlab-title m-t0 text-uppercase\"><a href =\"#\"> " + Server.HtmlEncode(dr["Name"].ToString()) + "</a></h4><p>" + Server.HtmlEncode(dr["ClubName"].ToString()) + "</p><h2 class=\"m-b0\">" + dr["Count"].ToString() + " Golfers </h2><a href=\"Leaderboard.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString()) + "&Type=League\" class=\"site-button  m-t15\">View Log</a> </div></div></div>";
 
                     }
 
@@ -51,7 +51,7 @@ namespace VELDEVIA
             catch (Exception ex)
             {
 
-                Response.Write(ex.ToString());
+                throw;
             }
           }
     }

@@ -4,6 +4,8 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Drawing;
 using System.Data.SqlClient;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace VELDEVIA
 {
@@ -15,10 +17,30 @@ namespace VELDEVIA
 
             if (Request.QueryString["Email"] != null)
             {
-                ViewState["Email"] = GenFuncs.Decrypt(Request.QueryString["Email"].ToString());
-                dvReq.Visible = false;
-                dvReset.Visible = true;
+                string[] sLink = GenFuncs.Decrypt(Request.QueryString["Email"].ToString()).Split('|');
+                DAL dl = new DAL();
+                SqlDataReader dr = dl.OpenReader(Application["Conn"].ToString(), "Sp_CheckEmail", dl.Pramz(sLink[0]));
+                if (sLink.Length == 3 && Convert.ToInt64(sLink[1]) > DateTime.Now.Ticks && dr.Read()
+                    && ResetLink(sLink[0], dr["pwd"].ToString(), sLink[1]) == String.Join("|", sLink))
+                {
+                    ViewState["Email"] = sLink[0];
+                    dvReq.Visible = false;
+                    dvReset.Visible = true;
+                }
+                else
+                {
+                    lblMesasge.Text = "This password reset link has expired ...";
+                    lblMesasge.ForeColor = Color.Red;
+                }
+                dr.Close();
             }
+        }
+
+        //The reset link holds the email, its expiry and a hash of the password it replaces: it lapses after a day, or once used
+        private static string ResetLink(string sEmail, string sPwd, string sExpiry)
+        {
+            byte[] bHash = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes(sPwd + "|" + sExpiry));
+            return sEmail + "|" + sExpiry + "|" + Convert.ToBase64String(bHash);
         }
 
         protected void btnSubmit_OnClick(object sender, EventArgs e)
@@ -33,7 +55,7 @@ namespace VELDEVIA
                     string SEmail = "Hi There! <br/><br/>";
                     SEmail = SEmail + "You have requested to reset your Social Golf League password. <br/>";
                     SEmail = SEmail + " Please click on the link below to reset your password. <br/><br/>";
-                    SEmail = SEmail + "<a href=\"http://www.golfleague.example/reset.aspx?Email=" + GenFuncs.Encrypt(Email.Value.ToString()) + "\"> Click Here </a>";
+                    SEmail = SEmail + "<a href=\"https://www.golfleague.example/reset.aspx?Email=" + GenFuncs.Encrypt(ResetLink(Email.Value.ToString(), dr["pwd"].ToString(), DateTime.Now.AddDays(1).Ticks.ToString())) + "\"> Click Here </a>";
                     em.To =  Email.Value.ToString().Trim();
                     em.Subject = "Password Reset";
                     em.SMesssage = SEmail;

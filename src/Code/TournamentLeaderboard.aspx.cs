@@ -70,7 +70,7 @@ namespace VELDEVIA
                 SqlDataReader dr = dl.OpenReader(Application["Conn"].ToString(), "Sp_Select_TournamentById", dl.Pramz(this.ViewState["Id"].ToString()));
                 if (dr.Read())
                 {
-                    STName = dr["Name"].ToString();
+                    STName = Server.HtmlEncode(dr["Name"].ToString());
                     SDates = Convert.ToDateTime(dr["Startdate"].ToString()).ToShortDateString() + " - " + Convert.ToDateTime(dr["Enddate"].ToString()).ToShortDateString();
                 }
                 dr.Close();
@@ -113,9 +113,9 @@ namespace VELDEVIA
 
                 if (Session["Events_dgLeaderboard_Page"] != null || DgLeaderboard.PageCount > 0)
                 {
-                    if ((DgLeaderboard.PageCount - 1) <= Convert.ToInt32(Session["Events_dgCategory_Page"]))
+                    if (Convert.ToInt32(Session["Events_dgLeaderboard_Page"]) <= (DgLeaderboard.PageCount - 1))
                     {
-                        DgLeaderboard.CurrentPageIndex = Convert.ToInt32(Session["Events_dgCategory_Page"]);
+                        DgLeaderboard.CurrentPageIndex = Convert.ToInt32(Session["Events_dgLeaderboard_Page"]);
                         DgLeaderboard.DataBind();
                     }
                 }

@@ -90,7 +90,7 @@ namespace VELDEVIA
                     this.ViewState["UserId"] = drpGolfer.SelectedValue.ToString();
                 }
                 dl.ExecuterWriter(Application["Conn"].ToString(), "Sp_InsertUpdate_TournyRound",
-                    dl.Pramz(Id.ToString(), Tid.ToString(), this.ViewState["UserId"].ToString(),
+                    dl.Pramz(Id.ToString(), Tid.ToString(), (this.ViewState["UserId"] ?? Session["UserId"]).ToString(),
                     txtCourse.Value.ToString(), txtRondDate.Text.ToString(), txtCourseHCP.Value.ToString(),
                     txtHCPIndex.Value.ToString(),txtBirdies.Value.ToString(),txtStrokes.Value.ToString(),txtPoints.Value.ToString(),
                     Session["UserId"].ToString()));
@@ -105,7 +105,7 @@ namespace VELDEVIA
             catch (Exception ex)
             {
 
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 

@@ -48,7 +48,7 @@ namespace VELDEVIA
 
                 if (dr.Read())
                 {
-                    SHeader = dr["Name"] + " Leaderboard";
+                    SHeader = Server.HtmlEncode(dr["Name"].ToString()) + " Leaderboard";
                     imgLogo.Src = dr["Logo"].ToString();
                 }
 
@@ -56,7 +56,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
       
@@ -94,9 +94,9 @@ namespace VELDEVIA
 
                 if (Session["Events_dgLeaderboard_Page"] != null || DgLeaderboard.PageCount > 0)
                 {
-                    if (DgLeaderboard.PageCount - 1 <= Convert.ToInt32(Session["Events_dgCategory_Page"]))
+                    if (Convert.ToInt32(Session["Events_dgLeaderboard_Page"]) <= DgLeaderboard.PageCount - 1)
                     {
-                        DgLeaderboard.CurrentPageIndex = Convert.ToInt32(Session["Events_dgCategory_Page"]);
+                        DgLeaderboard.CurrentPageIndex = Convert.ToInt32(Session["Events_dgLeaderboard_Page"]);
                         DgLeaderboard.DataBind();
                     }
                 }

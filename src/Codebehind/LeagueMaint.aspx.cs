@@ -78,7 +78,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 
@@ -126,7 +126,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 

@@ -108,7 +108,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 
@@ -158,6 +158,14 @@ namespace VELDEVIA
                 int sId = ViewState["Id"] == null ? 0 : Convert.ToInt32(ViewState["Id"]);
                 int iLId = ViewState["LId"] == null ? 0 : Convert.ToInt32(ViewState["LId"]);
                 object iGolfer = ViewState["GolferId"] ?? Session["UserId"];
+                if (sId == 0 && iLId == 0)
+                {
+                    lblMessage.Text = "Please select a league.";
+                    lblMessage.ForeColor = System.Drawing.Color.Red;
+                    lblMessage2.Text = "Please select a league.";
+                    lblMessage2.ForeColor = System.Drawing.Color.Red;
+                    return;
+                }
 
                 cDal.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_LeagueGames",
                     cDal.Pramz(new[]

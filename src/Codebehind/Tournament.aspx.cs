@@ -93,9 +93,9 @@ namespace VELDEVIA
                 DgMembers.DataSource = Session["dv"];
                 DgMembers.DataBind();
 
-                if (Session["Events_dgDgMembers_Page"] != null || DgMembers.PageCount > 0)
+                if (Session["Events_DgMembers_Page"] != null || DgMembers.PageCount > 0)
                 {
-                    if (DgMembers.PageCount - 1 <= Convert.ToInt32(Session["Events_DgMembers_Page"]))
+                    if (Convert.ToInt32(Session["Events_DgMembers_Page"]) <= DgMembers.PageCount - 1)
                     {
                         DgMembers.CurrentPageIndex = Convert.ToInt32(Session["Events_DgMembers_Page"]);
                         DgMembers.DataBind();
@@ -244,7 +244,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 
@@ -254,6 +254,13 @@ namespace VELDEVIA
             if (string.IsNullOrEmpty(txtStartDate.Text) ||string.IsNullOrEmpty(txtEndDate.Text))
             {
                 lblMessage.Text = "Please enter your start and end date";
+                lblMessage.ForeColor = System.Drawing.Color.Red;
+                return false;
+            }
+
+            if (ViewState["ClubId"] == null)
+            {
+                lblMessage.Text = "Please select your club";
                 lblMessage.ForeColor = System.Drawing.Color.Red;
                 return false;
             }
@@ -294,9 +301,10 @@ namespace VELDEVIA
                     }
                     else
                     {
+                        dr.Close();
                         StringBuilder sMsg = new StringBuilder();
                         sMsg.Append("Hi There! <br/><br/>");
-                        sMsg.Append(Session["FullName"].ToString() + " has invited you to join " + txtName.Value.ToString() + " tournament. <br/>");
+                        sMsg.Append(Server.HtmlEncode(Session["FullName"].ToString()) + " has invited you to join " + Server.HtmlEncode(txtName.Value.ToString()) + " tournament. <br/>");
                         sMsg.Append(" Please click on the link below to enter the tournament. <br/><br/>");
                         sMsg.Append("<a href=\"http://www.golfleague.example/memberreg.aspx?Email="+ GenFuncs.Encrypt(txtInviteEmail.Value) +"&TournamentId=" + GenFuncs.Encrypt(ViewState["Id"].ToString()) +"\"> Click Here </a>");
 

@@ -121,15 +121,17 @@ public class Browser
     }
 
     // The path and query of the first link in the last mail to this address (the live site's host dropped).
-    public static string MailedLink(string to)
+    public static string MailedLink(string to) => Regex.Match(Mail(to), "href=\"https?://[^/]*/([^\"]*)\"").Groups[1].Value;
+
+    // The last mail to this address.
+    public static string Mail(string to)
     {
         var dir = Path.Combine(Environment.GetEnvironmentVariable("VELDEVIA_MAIL") ?? "../../../../../.run/mail", "new");
         for (var i = 0; i < 50; i++, Thread.Sleep(200))
         {
             var mail = Directory.Exists(dir) ? Directory.GetFiles(dir).Select(File.ReadAllText)
                 .Where(m => m.Contains(to)).LastOrDefault() : null;
-            if (mail == null) continue;
-            return Regex.Match(mail, "href=\"http://[^/]*/([^\"]*)\"").Groups[1].Value;
+            if (mail != null) return mail;
         }
         throw new Exception("no mail to " + to);
     }

@@ -128,6 +128,10 @@ public class LeagueTests
         await Round(a, l.Id, "30");
         await l.Cap.Get((await Board(l.Cap, l.Id)).Item2.Single());
         Assert.Equal(2, Regex.Matches(l.Cap.Html, "<td>Royal</td>").Count);
+        await new Browser().Get(l.Cap.Url.PathAndQuery); // a logged-out visitor may look too
+        await l.Cap.Get("Home.aspx"); // the captain is still himself
+        Assert.Contains(l.Club, l.Cap.Html);
+        await l.Cap.Get((await Board(l.Cap, l.Id)).Item2.Single());
         Assert.DoesNotContain("2024-03-05", l.Cap.Html);
         await l.Cap.Post(Regex.Match(l.Cap.Html, "type=\"image\" name=\"([^\"]*)\"").Groups[1].Value);
         Assert.Single(Regex.Matches(l.Cap.Html, "<td>Royal</td>"));
@@ -163,5 +167,13 @@ public class LeagueTests
         await l.Cap.Post("btnSave", d);
         Assert.Contains("Invalid date entered for round date", l.Cap.Html);
         Assert.Empty((await Board(l.Cap, l.Id)).Item1);
+
+        // With two leagues the golfer picks one before the round is saved.
+        await l.Cap.Get("LeagueMaint.aspx");
+        await l.Cap.Post("btnSave", new() { ["txtName"] = "Second " + l.Name, ["txtStartDate"] = "2024-01-01", ["txtEndDate"] = "2030-12-31",
+            ["txtMinRounds"] = "3", ["txtRoundFee"] = "50" });
+        await l.Cap.Get("LeagueRound.aspx");
+        await l.Cap.Post("btnSave", Fields("30"));
+        Assert.Contains("Please select a league.", l.Cap.Html);
     }
 }

@@ -24,6 +24,9 @@ public class ResetTests
         await b.Post("btnReset", new() { ["password"] = "newpass9", ["password2"] = "newpass9" });
         Assert.Contains("Paasword reset successfully!", b.Html);
         await new Browser().Login(email, "newpass9");
+        await b.Get(Browser.MailedLink(email)); // the link lapses once used
+        Assert.Contains("This password reset link has expired ...", b.Html);
+        Assert.DoesNotContain("password2", b.Html);
     }
 
     [Fact]

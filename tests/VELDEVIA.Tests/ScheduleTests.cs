@@ -63,5 +63,10 @@ public class ScheduleTests
         Assert.Contains("Please enter league fee.", await Schedule(b, "Royal Links", fee: ""));
         Assert.Contains("Invalid date entered for round date", await Schedule(b, "Royal Links", "2030-13-45"));
         Assert.DoesNotContain("scheduled successfully", b.Html);
+        await b.Get("LeagueMaint.aspx");
+        await b.Post("btnSave", new() { ["txtName"] = "Winter", ["txtStartDate"] = "2030-01-01", ["txtEndDate"] = "2030-12-31",
+            ["txtMinRounds"] = "3", ["txtRoundFee"] = "50" });
+        await b.Get("LeagueSchedule.aspx");
+        Assert.Contains("Please select a league.", await Schedule(b, "Royal Links")); // two leagues: one is picked first
     }
 }

@@ -42,6 +42,15 @@ public class TournamentTests
         // The inter-club toggle saves the tournament under club 2.
         await b.Get("Tournament.aspx?Id=" + await NewTournament(b, "Inter " + club, true));
         Assert.Contains("value=\"Inter Club\"", b.Html);
+
+        // A captain of two clubs picks one first.
+        await b.Get("ClubMaint.aspx?New=1");
+        await b.Post("btnSave", new() { ["txtClubName"] = "Second " + club });
+        await b.Get("Tournament.aspx");
+        var f = new Dictionary<string, string> { ["txtName"] = "Pick " + club, ["txtStartDate"] = "2030-03-01", ["txtEndDate"] = "2030-03-03" };
+        Assert.Contains("Please select your club", await b.Post("btnSave", f));
+        await b.Post("drpClubName", new() { ["drpClubName"] = Regex.Match(b.Html, "value=\"(\\d+)\">Second ").Groups[1].Value });
+        Assert.Contains("Data saved successfully!", await b.Post("btnSave", f));
     }
 
     [Fact]
@@ -78,6 +87,10 @@ public class TournamentTests
         Assert.Equal(new[] { "1. Gary " + club + " 2 42", "2. Cap " + club + " 1 36" }, Regex.Matches(m.Html,
             "<td>(\\d+\\.)</td><td>([^<]*)</td><td>(\\d+)</td><td>(\\d+)</td>").Select(r => $"{r.Groups[1]} {r.Groups[2]} {r.Groups[3]} {r.Groups[4]}"));
         Assert.DoesNotContain("lnkView", await m.Post("ctl00$ContentPlaceHolder1$lnkView"));
+
+        // A round opened by its Id alone is saved again.
+        await m.Get("TournamentRound.aspx?Id=" + ClubTests.EncryptedOne);
+        Assert.Contains("Tournament round captured successfully!", await m.Post("btnSave"));
     }
 
     // Captures a round from the leaderboard's "Capture New Round" link; a captain picks the golfer by name, a member plays as themselves.

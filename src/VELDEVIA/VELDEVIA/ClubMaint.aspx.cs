@@ -48,7 +48,7 @@ namespace VELDEVIA
             {
                 var dalProcess = new DAL();
 
-                if (Request.QueryString["Email"] != null)
+                if (Request.QueryString["Email"] != null && Request.QueryString["Email"].ToString() == Convert.ToString(Session["Email"]))
                 {
                     SqlDataReader drTyres = dalProcess.OpenReader(Application["Conn"].ToString(), "sp_GetUserDetails",
                         dalProcess.Pramz(Request.QueryString["Email"].ToString()));
@@ -62,6 +62,8 @@ namespace VELDEVIA
                         Session["ExpDate"] = drTyres["ExpDate"].ToString();
                         Session["Propic"] = drTyres["ProPic"].ToString();
                     }
+
+                    drTyres.Close();
                 }
 
                 if (Request.QueryString["NewClub"] == null)
@@ -124,7 +126,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 
@@ -156,10 +158,10 @@ namespace VELDEVIA
                 DgMembers.DataSource = Session["dv"];
                 DgMembers.DataBind();
 
-                if (Session["Events_dgDgMembers_Page"] != null ||
+                if (Session["Events_DgMembers_Page"] != null ||
                     DgMembers.PageCount > 0)
                 {
-                    if (DgMembers.PageCount - 1 <= Convert.ToInt32(Session["Events_DgMembers_Page"]))
+                    if (Convert.ToInt32(Session["Events_DgMembers_Page"]) <= DgMembers.PageCount - 1)
                     {
                         DgMembers.CurrentPageIndex = Convert.ToInt32(Session["Events_DgMembers_Page"]);
                         DgMembers.DataBind();
@@ -193,7 +195,11 @@ namespace VELDEVIA
                     propic.Height = 30;
                     row.Cells[0].Controls.Add(propic);
                     row.Cells[9].Controls.Add(edit);
-                    row.Cells[8].Text = Convert.ToDateTime(row.Cells[8].Text).ToShortDateString();
+                    DateTime dtExpDate;
+                    if (DateTime.TryParse(row.Cells[8].Text, out dtExpDate))
+                    {
+                        row.Cells[8].Text = dtExpDate.ToShortDateString();
+                    }
                 }
             }
             catch (Exception)
@@ -265,6 +271,7 @@ namespace VELDEVIA
                 var cImage = flLogo.HasFile ? GenFuncs.UploadFile(flLogo, "IMAGE", "images//Propic", Server.MapPath("")) :
                     ViewState["Propic"] != null ? ViewState["Propic"].ToString() : "";
                 
+                var bCaptain = false;
                 //Insert Captain
                 var dr = dalProcess.OpenReader(Application["Conn"].ToString(), "SP_InsertUpdate_Golfer",
                     dalProcess.Pramz("0", txtCaptainFirstName.Value.ToString(), txtCaptainLastName.Value.ToString(), "0",
@@ -279,6 +286,7 @@ namespace VELDEVIA
 
                     if (drLogin.Read())
                     {
+                        bCaptain = true;
                         Session["UserId"] = drLogin["Id"].ToString();
                         ViewState["UserId"] = Session["UserId"];
                         Session["FullName"] = drLogin["FirstName"].ToString() + " " + drLogin["LastName"].ToString();
@@ -294,6 +302,12 @@ namespace VELDEVIA
                 }
                 
                 dr.Close();
+
+                if (!bCaptain)
+                {
+                    lblMessage.Text = "Captain could not be registered.";
+                    return;
+                }
             }
             
             dalProcess.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_Club",
@@ -322,7 +336,7 @@ namespace VELDEVIA
                 {
                     var dalProcess = new DAL();
                     string sBody = "Hi There! <br/><br/>";
-                    sBody += Session["FullName"].ToString() + " would like you to join their social golf club " + txtClubName.Value + ". <br/>";
+                    sBody += Server.HtmlEncode(Session["FullName"].ToString()) + " would like you to join their social golf club " + Server.HtmlEncode(txtClubName.Value) + ". <br/>";
                     sBody += " Please click on the link below to register as a member. <br/><br/>";
                     sBody += "<a href=\"http://www.golfclubsite.example/memberreg.aspx?Email="
                              + GenFuncs.Encrypt(txtInviteEmail.Value) + "&ClubId=" + GenFuncs.Encrypt(ViewState["Id"].ToString())

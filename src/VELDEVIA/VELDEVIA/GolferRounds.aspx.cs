@@ -17,7 +17,7 @@ namespace VELDEVIA
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (Request.QueryString["UserId"] != null)
+            if (Request.QueryString["UserId"] != null && Session["UserId"] == null)
             {
                 Session["UserId"] = GenFuncs.Decrypt(Request.QueryString["UserId"].ToString());
             }
@@ -59,14 +59,14 @@ namespace VELDEVIA
                 if (dr.Read())
                 {
                     SLogo = dr["Logo"].ToString();
-                    SHeader = dr["Name"].ToString();
+                    SHeader = Server.HtmlEncode(dr["Name"].ToString());
                 }
 
                 dr.Close();
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 
@@ -98,9 +98,9 @@ namespace VELDEVIA
                 if (Session["Events_DgRounds_Page"] != null ||
                     DgRounds.PageCount > 0)
                 {
-                    if (DgRounds.PageCount - 1 <= Convert.ToInt32(Session["Events_dgCategory_Page"]))
+                    if (Convert.ToInt32(Session["Events_DgRounds_Page"]) <= DgRounds.PageCount - 1)
                     {
-                        DgRounds.CurrentPageIndex = Convert.ToInt32(Session["Events_dgCategory_Page"]);
+                        DgRounds.CurrentPageIndex = Convert.ToInt32(Session["Events_DgRounds_Page"]);
                         DgRounds.DataBind();
                     }
                 }

@@ -48,13 +48,13 @@ namespace VELDEVIA
                     ViewState["ClubId"] = dr["Id"].ToString();
                     SMyClubs = "<p><a href=\"ClubMaint.aspx?From=" + GenFuncs.Encrypt("Admin") + "&Id=" +
                                GenFuncs.Encrypt(dr["Id"].ToString()) + "\">" + _inum + ". " +
-                               dr["ClubName"].ToString() + "</a></p>";
+                               Server.HtmlEncode(dr["ClubName"].ToString()) + "</a></p>";
                     while (dr.Read())
                     {
                         _inum++;
                         SMyClubs += "<p><a href=\"ClubMaint.aspx?From=" + GenFuncs.Encrypt("Admin") + "&Id=" +
                                     GenFuncs.Encrypt(dr["Id"].ToString()) + "\">" + _inum + ". " +
-                                    dr["ClubName"].ToString() + "</a></p>";
+                                    Server.HtmlEncode(dr["ClubName"].ToString()) + "</a></p>";
                     }
                 }
 
@@ -78,13 +78,13 @@ namespace VELDEVIA
                 {
                     SMyTournaments = "<p><a href=\"TournamentLeaderBoard.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString()) +
                                      "\">" + _inum + ". " +
-                                     dr["Name"].ToString() + "</a></p>";
+                                     Server.HtmlEncode(dr["Name"].ToString()) + "</a></p>";
                     while (dr.Read())
                     {
                         _inum++;
                         SMyTournaments += "<p><a href=\"TournamentLeaderBoard.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString()) +
                                           "\">" + _inum + ". " +
-                                          dr["Name"].ToString() + "</a></p>";
+                                          Server.HtmlEncode(dr["Name"].ToString()) + "</a></p>";
                     }
                 }
 
@@ -108,14 +108,14 @@ namespace VELDEVIA
                 {
                     var id = dr["Id"].ToString();
                     SMyLeagues = "<p><a href=\"Leaderboard.aspx?Id=" + GenFuncs.Encrypt(id.ToString())
-                                             + "&Type=" + dr["Type"].ToString() + "\">" + _inum + ". " +
-                                 dr["Name"].ToString() + "</a></p>";
+                                             + "&Type=" + Server.UrlEncode(dr["Type"].ToString()) + "\">" + _inum + ". " +
+                                 Server.HtmlEncode(dr["Name"].ToString()) + "</a></p>";
                     while (dr.Read())
                     {
                         _inum++;
                         SMyLeagues += "<p><a href=\"Leaderboard.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString()) 
-                                                                          + "&Type=" + dr["Type"].ToString() + "\">" + _inum + ". " +
-                                      dr["Name"].ToString() + "</a></p>";
+                                                                          + "&Type=" + Server.UrlEncode(dr["Type"].ToString()) + "\">" + _inum + ". " +
+                                      Server.HtmlEncode(dr["Name"].ToString()) + "</a></p>";
                     }
                 }
 

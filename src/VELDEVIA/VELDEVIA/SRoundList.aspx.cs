@@ -60,7 +60,7 @@ namespace VELDEVIA
             }
             catch (Exception ex)
             {
-                Response.Write(ex.ToString());
+                throw;
             }
         }
 
@@ -123,9 +123,9 @@ namespace VELDEVIA
                 if (Session["Events_dgLeaderboard_Page"] != null ||
                     DgLeaderboard.PageCount > 0)
                 {
-                    if (DgLeaderboard.PageCount - 1 <= Convert.ToInt32(Session["Events_dgCategory_Page"]))
+                    if (Convert.ToInt32(Session["Events_dgLeaderboard_Page"]) <= DgLeaderboard.PageCount - 1)
                     {
-                        DgLeaderboard.CurrentPageIndex = Convert.ToInt32(Session["Events_dgCategory_Page"]);
+                        DgLeaderboard.CurrentPageIndex = Convert.ToInt32(Session["Events_dgLeaderboard_Page"]);
                         DgLeaderboard.DataBind();
                     }
                 }
