@@ -50,20 +50,20 @@ namespace VELDEVIA
 
                 if (Request.QueryString["Email"] != null && Request.QueryString["Email"].ToString() == Convert.ToString(Session["Email"]))
                 {
-                    SqlDataReader drTyres = dalProcess.OpenReader(Application["Conn"].ToString(), "sp_GetUserDetails",
+                    SqlDataReader drUser = dalProcess.OpenReader(Application["Conn"].ToString(), "sp_GetUserDetails",
                         dalProcess.Pramz(Request.QueryString["Email"].ToString()));
-                    if (drTyres.Read())
+                    if (drUser.Read())
                     {
-                        Session["UserId"] = drTyres["Id"].ToString();
-                        Session["FullName"] = drTyres["FirstName"].ToString() + " " + drTyres["LastName"].ToString();
-                        Session["Gender"] = drTyres["Gender"].ToString();
-                        Session["Email"] = drTyres["Email"].ToString();
-                        Session["Contact"] = drTyres["Contact"].ToString();
-                        Session["ExpDate"] = drTyres["ExpDate"].ToString();
-                        Session["Propic"] = drTyres["ProPic"].ToString();
+                        Session["UserId"] = drUser["Id"].ToString();
+                        Session["FullName"] = drUser["FirstName"].ToString() + " " + drUser["LastName"].ToString();
+                        Session["Gender"] = drUser["Gender"].ToString();
+                        Session["Email"] = drUser["Email"].ToString();
+                        Session["Contact"] = drUser["Contact"].ToString();
+                        Session["ExpDate"] = drUser["ExpDate"].ToString();
+                        Session["Propic"] = drUser["ProPic"].ToString();
                     }
 
-                    drTyres.Close();
+                    drUser.Close();
                 }
 
                 if (Request.QueryString["NewClub"] == null)

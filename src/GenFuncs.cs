@@ -11,50 +11,50 @@ public class GenFuncs
 {
     public static string GenCode(Int32 count)
     {
-        string month = count.ToString();
-        string day = DateTime.Now.Hour.ToString();
-        string year = DateTime.Now.Second.ToString();
-        string hour = DateTime.Now.Millisecond.ToString();
-        string minute = DateTime.Now.Ticks.ToString();
+        string sCount = count.ToString();
+        string sHour = DateTime.Now.Hour.ToString();
+        string sSecond = DateTime.Now.Second.ToString();
+        string sMillisecond = DateTime.Now.Millisecond.ToString();
+        string sTicks = DateTime.Now.Ticks.ToString();
 
-        if (day.Length == 1)
+        if (sHour.Length == 1)
         {
-            day = day + day;
-        }
-
-        if (month.Length == 1)
-        {
-            month = month + month;
-        }
-        else if (month.Length > 1)
-        {
-            month = month.Substring(0, 2);
+            sHour = sHour + sHour;
         }
 
-        if (year.Length == 1)
+        if (sCount.Length == 1)
         {
-            year = year + year;
+            sCount = sCount + sCount;
+        }
+        else if (sCount.Length > 1)
+        {
+            sCount = sCount.Substring(0, 2);
         }
 
-        if (hour.Length == 1)
+        if (sSecond.Length == 1)
         {
-            hour = hour + hour;
-        }
-        else if (hour.Length > 1)
-        {
-            hour = hour.Substring(0, 2);
+            sSecond = sSecond + sSecond;
         }
 
-        if (minute.Length == 1)
+        if (sMillisecond.Length == 1)
         {
-            minute = minute + minute;
+            sMillisecond = sMillisecond + sMillisecond;
         }
-        else if (minute.Length > 1)
+        else if (sMillisecond.Length > 1)
         {
-            minute = minute.Substring(0, 2);
+            sMillisecond = sMillisecond.Substring(0, 2);
         }
 
-        return (minute + month + day + hour + year);
+        if (sTicks.Length == 1)
+        {
+            sTicks = sTicks + sTicks;
+        }
+        else if (sTicks.Length > 1)
+        {
+            sTicks = sTicks.Substring(0, 2);
+        }
+
+        return (sTicks + sCount + sHour + sMillisecond + sSecond);
 
     }
     //Method to add a user photo
@@ -62,17 +62,17 @@ public class GenFuncs
     {
         try
         {
-            DAL UP = new DAL();
+            DAL oDAL = new DAL();
 
             if (MakeProfile == 1)
             {
-                UP.ExecuterWriter(sConnectionString, "Sp_Insert_ProfilePic",
-                                  UP.Pramz(sUserId, sUserPath, "true"));
+                oDAL.ExecuterWriter(sConnectionString, "Sp_Insert_ProfilePic",
+                                  oDAL.Pramz(sUserId, sUserPath, "true"));
             }
             else
             {
-                UP.ExecuterWriter(sConnectionString, "Sp_insert_ProfilePic",
-                                       UP.Pramz(sUserId, sUserPath, "false"));
+                oDAL.ExecuterWriter(sConnectionString, "Sp_insert_ProfilePic",
+                                       oDAL.Pramz(sUserId, sUserPath, "false"));
             }
             return true;
         }

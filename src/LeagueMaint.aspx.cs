@@ -87,7 +87,7 @@ namespace VELDEVIA
             try
             {
                 DAL cDal = new DAL();
-                int sId = ViewState["Id"] != null ? Convert.ToInt32(ViewState["Id"]) : 0;
+                int iId = ViewState["Id"] != null ? Convert.ToInt32(ViewState["Id"]) : 0;
 
                 if (flLogo.HasFile)
                 {
@@ -99,7 +99,7 @@ namespace VELDEVIA
                 SqlDataReader dr = cDal.OpenReader( Application["Conn"].ToString(), "Sp_InsertUpdate_League",
                     cDal.Pramz(new[]
                     {
-                        sId.ToString(), txtName.Value.ToString(), drpClub.SelectedValue.ToString(), txtStartDate.Text, 
+                        iId.ToString(), txtName.Value.ToString(), drpClub.SelectedValue.ToString(), txtStartDate.Text, 
                         txtEndDate.Text,txtMinRounds.Value.ToString(), txtRoundFee.Value.ToString(), ViewState["Logo"].ToString(),
                         Session["UserId"].ToString()
                     }));

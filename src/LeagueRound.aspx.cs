@@ -155,10 +155,10 @@ namespace VELDEVIA
                 if(!ValidateFields())return;
 
                 DAL cDal = new DAL();
-                int sId = ViewState["Id"] == null ? 0 : Convert.ToInt32(ViewState["Id"]);
+                int iId = ViewState["Id"] == null ? 0 : Convert.ToInt32(ViewState["Id"]);
                 int iLId = ViewState["LId"] == null ? 0 : Convert.ToInt32(ViewState["LId"]);
                 object iGolfer = ViewState["GolferId"] ?? Session["UserId"];
-                if (sId == 0 && iLId == 0)
+                if (iId == 0 && iLId == 0)
                 {
                     lblMessage.Text = "Please select a league.";
                     lblMessage.ForeColor = System.Drawing.Color.Red;
@@ -170,7 +170,7 @@ namespace VELDEVIA
                 cDal.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_LeagueGames",
                     cDal.Pramz(new[]
                     {
-                        sId.ToString(), iLId.ToString(), iGolfer.ToString(), txtCourse.Value.ToString(),
+                        iId.ToString(), iLId.ToString(), iGolfer.ToString(), txtCourse.Value.ToString(),
                         txtRondDate.Text.ToString(), txtCourseHCP.Value.ToString(), txtHCPIndex.Value.ToString(),
                         txtBirdies.Value.ToString(), txtStrokes.Value.ToString(), txtPoints.Value.ToString(),
                         chkHNA.Checked.ToString(), chkApp.Checked.ToString(), chkFee.Checked.ToString(),
