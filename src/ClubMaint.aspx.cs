@@ -255,9 +255,7 @@ namespace VELDEVIA
             DAL dalProcess = new DAL();
 
             var nId = (ViewState["Id"] == null ? "0" : ViewState["Id"].ToString());
-            var img = "";
-            var chk = chkPrivate.Checked;
-            img = flLogo.HasFile ? GenFuncs.UploadFile(flLogo, "IMAGE", "images//Propic", Server.MapPath("")) :
+            var img = flLogo.HasFile ? GenFuncs.UploadFile(flLogo, "IMAGE", "images//Propic", Server.MapPath("")) :
                 ViewState["Logo"] != null ? ViewState["Logo"].ToString() : "";
 
             if (ViewState["NewClub"] != null)
@@ -313,7 +311,7 @@ namespace VELDEVIA
             dalProcess.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_Club",
                 dalProcess.Pramz(nId, txtClubName.Value.ToString(),
                     drpProvince.SelectedValue.ToString(), txtDescr.Value.ToString(),
-                    txtEmail.Value.ToString(), txtContact.Value.ToString(), chk.ToString(),
+                    txtEmail.Value.ToString(), txtContact.Value.ToString(), chkPrivate.Checked.ToString(),
                     img, ViewState["UserId"].ToString()));
             
             if (ViewState["New"] != null)
@@ -360,8 +358,7 @@ namespace VELDEVIA
 
         protected void DgMembers_OnItemCommand(object source, DataGridCommandEventArgs e)
         {
-            var cmd = e.CommandName;
-            switch (cmd)
+            switch (e.CommandName)
             {
                 case "View":
                     Response.Redirect("MemberReg.aspx?Id=" + GenFuncs.Encrypt(e.Item.Cells[10].Text));

@@ -142,8 +142,7 @@ namespace VELDEVIA
 
         protected void DgRounds_OnItemCommand(object source, DataGridCommandEventArgs e)
         {
-            var cmd = e.CommandName;
-            switch (cmd)
+            switch (e.CommandName)
             {
                 case "Delete":
                 {

@@ -106,8 +106,7 @@ namespace VELDEVIA
                     dalProcess.Pramz(Session["UserId"].ToString()));
                 if (dr.Read())
                 {
-                    var id = dr["Id"].ToString();
-                    SMyLeagues = "<p><a href=\"Leaderboard.aspx?Id=" + GenFuncs.Encrypt(id.ToString())
+                    SMyLeagues = "<p><a href=\"Leaderboard.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString())
                                              + "&Type=" + Server.UrlEncode(dr["Type"].ToString()) + "\">" + _inum + ". " +
                                  Server.HtmlEncode(dr["Name"].ToString()) + "</a></p>";
                     while (dr.Read())
@@ -137,7 +136,6 @@ namespace VELDEVIA
                     dalProcess.Pramz(Session["UserId"].ToString()));
                 if (dr.Read())
                 {
-                    var id = dr["LId"].ToString();
                     SMyLeagueRounds = "<p><a href=\"LeagueRound.aspx?Id=" + GenFuncs.Encrypt(dr["Id"].ToString()) + "\">" + _inum + ". " 
                                       + dr["CourseName"].ToString() + " - ( " + Convert.ToDateTime(dr["GameDate2"]).ToShortDateString() + " ) </a> </p>"; 
                     while (dr.Read())

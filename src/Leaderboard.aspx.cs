@@ -32,7 +32,7 @@ namespace VELDEVIA
 
                 LeagueInformation();
                 Session["dv"] = cDal.ExecuteDataview( Application["Conn"].ToString(), "Sp_Select_Leaderboard",
-                    cDal.Pramz(new[] { ViewState["Id"].ToString(), ViewState["Type"].ToString() }));
+                    cDal.Pramz(ViewState["Id"].ToString(), ViewState["Type"].ToString()));
             }
 
             FormatGrid();
@@ -44,7 +44,7 @@ namespace VELDEVIA
             {
                 DAL cDal = new DAL();
                 SqlDataReader dr = cDal.OpenReader( Application["Conn"].ToString(), "Sp_Select_LeagueInformation",
-                    cDal.Pramz(new[] { ViewState["Id"].ToString(), ViewState["Type"].ToString() }));
+                    cDal.Pramz(ViewState["Id"].ToString(), ViewState["Type"].ToString()));
 
                 if (dr.Read())
                 {

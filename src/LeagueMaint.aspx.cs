@@ -42,7 +42,7 @@ namespace VELDEVIA
 
                 DAL cDal = new DAL();
                 cDal.PopulateComboByTable(drpClub, "Sp_Select_GolferClubs", Application["Conn"].ToString(),
-                    cDal.Pramz(new[] { Session["UserId"].ToString() }), false, "ClubName", "Id");
+                    cDal.Pramz(Session["UserId"].ToString()), false, "ClubName", "Id");
             }
 
             if (!IsPostBack && ViewState["Id"] != null)
@@ -59,7 +59,7 @@ namespace VELDEVIA
                 DAL cDal = new DAL();
                 SqlDataReader dr =
                     cDal.OpenReader(Application["Conn"].ToString(), "Sp_Select_LeagueById",
-                        cDal.Pramz(new[] {ViewState["Id"].ToString()}));
+                        cDal.Pramz(ViewState["Id"].ToString()));
 
                 if (dr.Read())
                 {                    
@@ -97,12 +97,9 @@ namespace VELDEVIA
                 ViewState["Logo"] = ViewState["Logo"] == null ? "" : ViewState["Logo"].ToString();
                
                 SqlDataReader dr = cDal.OpenReader( Application["Conn"].ToString(), "Sp_InsertUpdate_League",
-                    cDal.Pramz(new[]
-                    {
-                        iId.ToString(), txtName.Value.ToString(), drpClub.SelectedValue.ToString(), txtStartDate.Text, 
+                    cDal.Pramz(iId.ToString(), txtName.Value.ToString(), drpClub.SelectedValue.ToString(), txtStartDate.Text, 
                         txtEndDate.Text,txtMinRounds.Value.ToString(), txtRoundFee.Value.ToString(), ViewState["Logo"].ToString(),
-                        Session["UserId"].ToString()
-                    }));
+                        Session["UserId"].ToString()));
                 string sSuccess = "";
                 string sMsg = "";
                 if (dr.Read())

@@ -52,14 +52,14 @@ namespace VELDEVIA
                 else if (ViewState["LId"] != null)
                 {
                    txtLeagueName.Value = cDal.ExecuteScalar(Application["Conn"].ToString(), "Sp_SelectLeagueName",
-                        cDal.Pramz(new[] {ViewState["LId"].ToString()}));
+                        cDal.Pramz(ViewState["LId"].ToString()));
                    txtLeagueName.Attributes.Add("disabled","disabled");
 
                    if (Session["MemberType"].ToString() == "Captain")
                     {
                         dvGolfers.Visible = true;
                         cDal.PopulateComboByTable(drpGolfers, "Sp_Select_LeagueGolfers", Application["Conn"].ToString(),
-                            cDal.Pramz(new[] { ViewState["LId"].ToString() }),false, "Name", "Id");
+                            cDal.Pramz(ViewState["LId"].ToString()),false, "Name", "Id");
                    }
                }
                else
@@ -77,7 +77,7 @@ namespace VELDEVIA
                 DAL cDal = new DAL();
                 SqlDataReader dr =
                     cDal.OpenReader(Application["Conn"].ToString(), "Sp_Select_Golfer_Leagues",
-                        cDal.Pramz(new[] { Session["UserId"].ToString() }));
+                        cDal.Pramz(Session["UserId"].ToString()));
 
                 if (dr.Read())
                 {
@@ -92,7 +92,7 @@ namespace VELDEVIA
                         {
                             dvGolfers.Visible = true;
                             cDal.PopulateComboByTable(drpGolfers, "Sp_Select_LeagueGolfers",  Application["Conn"].ToString(),
-                                cDal.Pramz(new[] { ViewState["LId"].ToString() }), false, "Name", "Id");
+                                cDal.Pramz(ViewState["LId"].ToString()), false, "Name", "Id");
                         }
                     }
                     else
@@ -100,7 +100,7 @@ namespace VELDEVIA
                         txtLeagueName.Visible = false;
                         drpLeagueName.Visible = true;
                         cDal.PopulateComboByTable(drpLeagueName, "Sp_Select_Golfer_Leagues", Application["Conn"].ToString(),
-                            cDal.Pramz(new[] { Session["UserId"].ToString() }), false, "Name", "Id");
+                            cDal.Pramz(Session["UserId"].ToString()), false, "Name", "Id");
                     }
                 }
 
@@ -119,7 +119,7 @@ namespace VELDEVIA
             {
                 DAL cDal = new DAL();
                 SqlDataReader dr =cDal.OpenReader( Application["Conn"].ToString(), "Sp_Select_LeagueRoundById", 
-                    cDal.Pramz(new[] { ViewState["Id"].ToString() }));
+                    cDal.Pramz(ViewState["Id"].ToString()));
 
                 if (dr.Read())
                 {
@@ -168,14 +168,11 @@ namespace VELDEVIA
                 }
 
                 cDal.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_LeagueGames",
-                    cDal.Pramz(new[]
-                    {
-                        iId.ToString(), iLId.ToString(), iGolfer.ToString(), txtCourse.Value.ToString(),
+                    cDal.Pramz(iId.ToString(), iLId.ToString(), iGolfer.ToString(), txtCourse.Value.ToString(),
                         txtRondDate.Text.ToString(), txtCourseHCP.Value.ToString(), txtHCPIndex.Value.ToString(),
                         txtBirdies.Value.ToString(), txtStrokes.Value.ToString(), txtPoints.Value.ToString(),
                         chkHNA.Checked.ToString(), chkApp.Checked.ToString(), chkFee.Checked.ToString(),
-                        Session["UserId"].ToString()
-                    }));
+                        Session["UserId"].ToString()));
 
                 dvMain.Visible = false;
                 dvMessage.Visible = true;
@@ -269,7 +266,7 @@ namespace VELDEVIA
                 dvGolfers.Visible = true;
                 DAL cDal = new DAL();
                 cDal.PopulateComboByTable(drpGolfers, "Sp_Select_LeagueGolfers", Application["Conn"].ToString(),
-                    cDal.Pramz(new[] { ViewState["LId"].ToString() }), false, "Name", "Id");
+                    cDal.Pramz(ViewState["LId"].ToString()), false, "Name", "Id");
             }
         
         }

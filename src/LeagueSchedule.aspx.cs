@@ -111,7 +111,7 @@ namespace VELDEVIA
             try
             {
                 DAL dl = new DAL();
-                SqlDataReader dr = dl.OpenReader(Application["Conn"].ToString(), "Sp_Select_ScheduleRound", dl.Pramz(sId.ToString()));
+                SqlDataReader dr = dl.OpenReader(Application["Conn"].ToString(), "Sp_Select_ScheduleRound", dl.Pramz(sId));
                 if (dr.Read())
                 {
                     this.ViewState["Id"] = dr["Id"].ToString();

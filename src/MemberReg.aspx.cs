@@ -370,7 +370,7 @@ namespace VELDEVIA
                 if (ViewState["ClubId"].ToString() == "1")
                 {
                     sGender = rdMale.Checked == true ? "M" : "F";
-                    oDAL.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_GG_Golfer", oDAL.Pramz(sId, this.txtFirstName.Value.ToString(), this.LastName.Value.ToString(), this.txtHCP.Text.ToString().Replace(".", ","), sGender, this.txtEmail.Value.ToString(), spwd, this.txtCellPhone.Value.ToString(), sPrivate.ToString(), "true", sPropic, "2", ViewState["ClubId"].ToString(),
+                    oDAL.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_GG_Golfer", oDAL.Pramz(sId, this.txtFirstName.Value.ToString(), this.LastName.Value.ToString(), this.txtHCP.Text.ToString().Replace(".", ","), sGender, this.txtEmail.Value.ToString(), spwd, this.txtCellPhone.Value.ToString(), sPrivate, "true", sPropic, "2", ViewState["ClubId"].ToString(),
                         Twitter.Value.ToString(), Instagram.Value.ToString(), YearsPlaying.Value.ToString(), FavouriteCourse.Value.ToString(), HomeCourse.Value.ToString(), GolfClub.Value.ToString(), DreamCourse.Value.ToString(), Excuse.Value.ToString(), Nemesis.Value.ToString(), FavouriteGolfer.Value.ToString(), CourseDestination.Value.ToString(), Household.Value.ToString(), Quote.Value.ToString()));
                 }
                 else
@@ -384,7 +384,7 @@ namespace VELDEVIA
                         sMemberType = Session["MemberType"].ToString();
                     }
 
-                    oDAL.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_Golfer", oDAL.Pramz(sId, this.txtFirstName.Value.ToString(), this.LastName.Value.ToString(), this.txtHCP.Text.ToString().Replace(".", ","), sGender, this.txtEmail.Value.ToString(), spwd, this.txtCellPhone.Value.ToString(), sPrivate.ToString(), "true", sPropic, sId, ViewState["ClubId"].ToString(), sTournamentId.ToString()));
+                    oDAL.ExecuterWriter(Application["Conn"].ToString(), "SP_InsertUpdate_Golfer", oDAL.Pramz(sId, this.txtFirstName.Value.ToString(), this.LastName.Value.ToString(), this.txtHCP.Text.ToString().Replace(".", ","), sGender, this.txtEmail.Value.ToString(), spwd, this.txtCellPhone.Value.ToString(), sPrivate, "true", sPropic, sId, ViewState["ClubId"].ToString(), sTournamentId));
 
                     SqlDataReader drSqlDataReader = oDAL.OpenReader(Application["Conn"].ToString(), "Sp_Login", oDAL.Pramz(this.txtEmail.Value.ToString(),spwd));
 

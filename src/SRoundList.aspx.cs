@@ -68,8 +68,7 @@ namespace VELDEVIA
         {
             DAL dalProcess = new DAL();
 
-            var cmd = e.CommandName;
-            switch (cmd)
+            switch (e.CommandName)
             {
                 case "delete":
                 {

@@ -63,7 +63,7 @@ namespace VELDEVIA
 
             DAL cDal = new DAL();
             Session["dv"] = cDal.ExecuteDataview(Application["Conn"].ToString(), "Sp_Select_TournamentMembers",
-                cDal.Pramz(new[] {ViewState["Id"].ToString()}));
+                cDal.Pramz(ViewState["Id"].ToString()));
             FormatGrid();
         }
 
@@ -146,7 +146,7 @@ namespace VELDEVIA
             try
             {
                 DAL cDal = new DAL();
-                SqlDataReader dr = cDal.OpenReader( Application["Conn"].ToString(), "Sp_Select_TournamentById", cDal.Pramz(new[] {ViewState["Id"].ToString()}));
+                SqlDataReader dr = cDal.OpenReader( Application["Conn"].ToString(), "Sp_Select_TournamentById", cDal.Pramz(ViewState["Id"].ToString()));
 
                 if (dr.Read())
                 {
@@ -175,7 +175,7 @@ namespace VELDEVIA
             {
                 DAL cDal = new DAL();
                 SqlDataReader dr = cDal.OpenReader(Application["Conn"].ToString(), "Sp_Select_GolferClubs",
-                    cDal.Pramz(new[] { Session["UserId"].ToString() }));
+                    cDal.Pramz(Session["UserId"].ToString()));
 
                 if (dr.Read())
                 {
@@ -190,7 +190,7 @@ namespace VELDEVIA
                     else
                     {
                         cDal.PopulateComboByTable(drpClubName, "Sp_Select_GolferClubs",  Application["Conn"].ToString(),
-                            cDal.Pramz(new[] { Session["UserId"].ToString() }), false, "ClubName", "Id");
+                            cDal.Pramz(Session["UserId"].ToString()), false, "ClubName", "Id");
                         drpClubName.Visible = true;
                         txtClubname.Visible = false;
                     }
@@ -230,12 +230,9 @@ namespace VELDEVIA
                 if (!ValidateFields()) return;
 
                 cDal.ExecuterWriter( Application["Conn"].ToString(), "Sp_InsertUpdate_Tourny",
-                    cDal.Pramz(new[]
-                    {
-                        sId,ViewState["ClubId"].ToString(),
+                    cDal.Pramz(sId,ViewState["ClubId"].ToString(),
                         txtName.Value.ToString(), txtStartDate.Text, txtEndDate.Text, txtEntryFee.Value,
-                        PriceMoney.Value.ToString(), sLogo, Session["UserId"].ToString()
-                    }));
+                        PriceMoney.Value.ToString(), sLogo, Session["UserId"].ToString()));
 
                 lblSuccess.Text = "Data saved successfully!";
                 lblSuccess.ForeColor = System.Drawing.Color.DeepSkyBlue;
@@ -291,7 +288,7 @@ namespace VELDEVIA
                 {
                     DAL cDal = new DAL();
                     SqlDataReader dr = cDal.OpenReader(Application["Conn"].ToString(), "Sp_CheckTournamentEmail", 
-                        cDal.Pramz(new[] { txtInviteEmail.Value.ToString() }));
+                        cDal.Pramz(txtInviteEmail.Value.ToString()));
 
                     if (dr.Read())
                     {
@@ -330,9 +327,7 @@ namespace VELDEVIA
 
         protected void DgMembers_OnItemCommand(object source, DataGridCommandEventArgs e)
         {
-            string sCommand = e.CommandName;
-
-            switch (sCommand)
+            switch (e.CommandName)
             {
                 case "View":
                     break;
