@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 
 namespace VELDEVIA.Tests;
 
-// Issue 3: clubs and golfers (Home, Admin, ClubMaint, MemberReg, ClubMembers).
+// Clubs and golfers (Home, Admin, ClubMaint, MemberReg, ClubMembers).
 public class ClubTests
 {
     static Dictionary<string, (string, byte[])> Pic(string field) => new() { [field] = ("pic.png", Browser.Png) };

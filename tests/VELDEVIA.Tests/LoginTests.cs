@@ -1,9 +1,9 @@
 namespace VELDEVIA.Tests;
 
-// Issue 2: logging in and out (login.aspx, logout.aspx).
+// Logging in and out (login.aspx, logout.aspx).
 public class LoginTests
 {
-    // Posts a button that redirects to a page of another issue: only the address it lands on counts here.
+    // Posts a button that redirects to a page that other tests cover: only the address it lands on counts here.
     internal static async Task<string> Lands(Browser b, string button)
     {
         try { await b.Post(button); } catch (Xunit.Sdk.XunitException) { }
